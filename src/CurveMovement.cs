@@ -31,11 +31,10 @@ public static class CurveMovement
         yield return new WaitForSeconds(delay);
 
 
-        // timer goes straight to the Bezier as t, so it only spans 0 to 1 when time is 1. A larger
-        // time runs past the goal.
+        // timer / time runs the Bezier from 0 to 1 over the whole flight.
         while (timer <= time)
         {
-            start.position = vezierRandomMove(startVec, bVec, goal, timer);
+            start.position = vezierRandomMove(startVec, bVec, goal, timer / time);
 
             timer += Time.deltaTime;
             yield return new WaitForEndOfFrame();

@@ -62,7 +62,7 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public void DataInit()
     {
-        if (loginState == 0)
+        if (loginState == 4)
         {
             string path = Application.persistentDataPath + "/playerdata.json";
             if (File.Exists(path))

@@ -302,7 +302,7 @@ public class EditManager : MonoBehaviour
     }
     /// <summary>
     /// Marks the clone as in the inventory, stores it, then reloads the inventory before destroying
-    /// the object. currentEditObj is still set afterwards, so currentStateSave runs on it again.
+    /// the object and clearing the edit state.
     /// </summary>
     void editPutinInven2()
     {
@@ -319,7 +319,10 @@ public class EditManager : MonoBehaviour
 
         showInventory();
         _plantM.DestroyPlant(currentEditObj);
-        currentStateSave();
+        currentEditObj = null;
+        currentEditPlant_Clone = null;
+        currentEditPlant = null;
+        editOff();
     }
 
     public void editPutinInvenDeco(SavedDeco target_sDeco, GameObject targetObj)

@@ -72,9 +72,8 @@ public class FishingManager : MonoBehaviour, IPointerDownHandler
 
     void GuageUp()
     {
-        // Adds a fixed 0.067 per tap, not guage_up_power, so the randomized value picked in
-        // fishingStart has no effect here.
-        guageF += 0.067f;
+        // Adds the per-round power picked in fishingStart.
+        guageF += guage_up_power;
         if (guageF >= 1f)
         {
             // Only states 4 taps reach here; after completion fishingState becomes 5, so further

@@ -108,7 +108,7 @@ public class PanZoom : MonoBehaviour
         y = Mathf.Clamp(y, min.y + mainCamera.orthographicSize, max.y - mainCamera.orthographicSize);
         // If the view is wider or taller than the bounds, the clamp range is inverted, so the
         // position is left as is.
-        if (cameraBounds.bounds.size.x < cameraWidth2 || cameraBounds.bounds.size.y < cameraHeight2)
+        if (cameraBounds.bounds.size.x < cameraWidth2 * 2 || cameraBounds.bounds.size.y < cameraHeight2)
             return;
         transform.position = new Vector3(x, y, transform.position.z);
 

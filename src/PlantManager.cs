@@ -72,9 +72,7 @@ public class PlantManager : MonoBehaviour
     {
         for (int a = 0; a < loadedPlant.Count; a++)
         {
-            // Uses the myPlant of child 0 of the EditPlant's own object, rather than the entry
-            // itself.
-            SetPlantInform(loadedPlant[a].transform.GetChild(0).GetComponent<EditPlant>().myPlant, loadedPlant[a].transform.parent.gameObject);
+            SetPlantInform(loadedPlant[a].myPlant, loadedPlant[a].transform.parent.gameObject);
         }
     }
     public void AllLoadPlant()//1029처음 인트로진행시 ilc판을 로드해라
@@ -437,7 +435,7 @@ public class PlantManager : MonoBehaviour
         }
         else
         {
-            if (sPlant.plant_id == 18 || sPlant.plant_id == 19 || sPlant.plant_id == 20)
+            if (sPlant.plant_id == 18 || sPlant.plant_id == 19 || sPlant.plant_id == 20 || sPlant.plant_id == 28)
             {
                 targetPlant.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = plantAllSprites[sPlant.plant_id].plantSizes[spriteIndex].plantColors[sPlant.color_id];
             }

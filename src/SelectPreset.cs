@@ -91,8 +91,7 @@ public class SelectPreset : MonoBehaviour
 
     public void CancelPresetEvent()
     {
-        leftBtn.SetActive(true);
-        rightBtn.SetActive(true);
+        refreshSelectUI();
         selectBtn.SetActive(true);
         confirmBtn.SetActive(false);
         cancelBtn.SetActive(false);

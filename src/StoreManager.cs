@@ -101,8 +101,8 @@ public class StoreManager : MonoBehaviour
         //보유금액 검사
         if (_dM.myPlayerData.gold >= decoPrices[targetNum])
         {
-            // Colour is read from tab group 3, while decos are charged from decoPrices.
-            int currentColor = getCurrentTargetColor(targetNum, 3);
+            // Colour is read from the deco tab group 1.
+            int currentColor = getCurrentTargetColor(targetNum, 1);
             // The sequence counter is incremented before use, so the first deco saved gets id 1.
             SavedDeco newDeco = new SavedDeco( ++_dM.myPlayerData.last_deco_seq ,targetNum, currentColor);
             _dM.myPlayerData.savedDecos.Add(newDeco);

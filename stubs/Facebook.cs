@@ -1,0 +1,138 @@
+// Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity), plus UnityEngine.WWWForm that FB.API takes.
+// A plain stand-in with no network: every answer comes on the frame loop (Engine.Post). Logins follow
+// FB.StubOutcome ("ok" | "cancel" | "fail"; env GARDEN_FACEBOOK, read on first use); FB.API records what was
+// posted in FB.StubPosted and answers success.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<string> Fields = new List<string>();
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
+        {
+            Fields.Add(fieldName + "=" + fileName + " (" + (contents == null ? 0 : contents.Length) + " bytes)");
+        }
+    }
+}
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+    public delegate void HideUnityDelegate(bool isUnityShown);
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public enum HttpMethod { GET, POST, DELETE }
+
+    public interface IResult
+    {
+        string Error { get; }
+        bool Cancelled { get; }
+        string RawResult { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
+        AccessToken AccessToken { get; }
+    }
+
+    public interface IGraphResult : IResult { }
+
+    public class AccessToken
+    {
+        internal AccessToken(string tokenString, string userId) { TokenString = tokenString; UserId = userId; }
+        public static AccessToken CurrentAccessToken { get; private set; }
+        public string TokenString { get; private set; }
+        public string UserId { get; private set; }
+
+        internal static void StubSet(AccessToken token) { CurrentAccessToken = token; }
+    }
+
+    internal class StubResult : ILoginResult, IGraphResult
+    {
+        public string Error { get; set; }
+        public bool Cancelled { get; set; }
+        public string RawResult { get; set; }
+        public AccessToken AccessToken { get; set; }
+        public override string ToString()
+        {
+            return "Result: Error=" + (Error ?? "null") + " Cancelled=" + Cancelled + " RawResult=" + (RawResult ?? "null");
+        }
+    }
+
+    public static class FB
+    {
+        static string outcome;
+
+        public static string StubOutcome
+        {
+            get { return outcome ?? (outcome = Environment.GetEnvironmentVariable("GARDEN_FACEBOOK") ?? "ok"); }
+            set { outcome = value; }
+        }
+
+        // One line per FB.API call: "POST me/photos image=Teldavo_1.5.png (1234 bytes)".
+        public static readonly List<string> StubPosted = new List<string>();
+
+        public static bool IsInitialized { get; private set; }
+        public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+
+        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        {
+            Engine.Post(() =>
+            {
+                IsInitialized = true;
+                if (onInitComplete != null) onInitComplete();
+            });
+        }
+
+        public static void ActivateApp() { }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            LogIn(callback);
+        }
+
+        public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            LogIn(callback);
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
+        {
+            string fields = formData == null ? "" : " " + string.Join(" ", formData.Fields.ToArray());
+            StubPosted.Add(method + " " + query + fields);
+            var result = new StubResult { RawResult = "{\"id\":\"" + (StubPosted.Count + 100000) + "\"}" };
+            Engine.Post(() => { if (callback != null) callback(result); });
+        }
+
+        // Logs out, forgets the posts and the outcome (read from the environment again), back to uninitialized.
+        public static void StubReset()
+        {
+            AccessToken.StubSet(null);
+            IsInitialized = false;
+            StubPosted.Clear();
+            outcome = null;
+        }
+
+        static void LogIn(FacebookDelegate<ILoginResult> callback)
+        {
+            string answer = StubOutcome;
+            Engine.Post(() =>
+            {
+                var result = new StubResult();
+                if (answer == "cancel") { result.Cancelled = true; result.RawResult = "{\"cancelled\":true}"; }
+                else if (answer == "fail") result.Error = "Login failed (stand-in)";
+                else
+                {
+                    AccessToken.StubSet(new AccessToken("local-facebook-token", "100000000000001"));
+                    result.AccessToken = AccessToken.CurrentAccessToken;
+                    result.RawResult = "{\"user_id\":\"100000000000001\"}";
+                }
+                if (callback != null) callback(result);
+            });
+        }
+    }
+}
