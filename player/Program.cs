@@ -92,7 +92,11 @@ namespace GardenPlayer
         /// </summary>
         public static void Press(string component, string method, params string[] args)
         {
-            MonoBehaviour target = Find(component);
+            object target = Find(component, false);
+            if (target == null)
+                target = GameObject.Find(component);
+            if (target == null)
+                throw new ArgumentException("no component or object " + component);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .First(x => x.Name == method && x.GetParameters().Length == args.Length);
             ParameterInfo[] ps = m.GetParameters();
@@ -103,13 +107,15 @@ namespace GardenPlayer
             Engine.Step();
         }
 
-        public static MonoBehaviour Find(string component)
+        public static MonoBehaviour Find(string component, bool required = true)
         {
             foreach (GameObject go in Engine.AllObjects())
                 foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
                     if (mb.GetType().Name == component)
                         return mb;
-            throw new ArgumentException("no component " + component);
+            if (required)
+                throw new ArgumentException("no component " + component);
+            return null;
         }
 
         /// <summary>
@@ -171,16 +177,17 @@ namespace GardenPlayer
             StringBuilder sb = new StringBuilder();
             MyLittleTManager m = UnityEngine.Object.FindObjectOfType<MyLittleTManager>();
             if (m != null)
-                sb.AppendLine(string.Format("state {0}  gold {1}  worms {2}  frame {3}  guide {4}  edit {5}",
-                    m.currentGameState, m._dM.myPlayerData.gold, m._dM.myPlayerData.worm_cnt, m.currentFrame, m.guideMode, m.editMode));
+                sb.AppendLine(string.Format("state {0}  gold {1}  worms {2}  frame {3}  edit {4}  guide {5}",
+                    m.currentGameState, m._dM.myPlayerData.gold, m._dM.myPlayerData.worm_cnt, m.currentFrame, m.editMode,
+                    m.guideMode ? "step " + m._guideM.guide_state : "off"));
             foreach (GameObject go in Engine.AllObjects())
             {
                 if (!go.activeInHierarchy)
                     continue;
                 if (go.transform.parent != null && go.transform.parent.name == Scenes.UiRoot)
                     sb.AppendLine("[" + go.name + "]");
-                Text t = go.GetComponent<Text>();
-                if (t != null && !string.IsNullOrEmpty(t.text))
+                Text t;
+                if (go.TryGetComponent(out t) && !string.IsNullOrEmpty(t.text))
                     sb.AppendLine("  " + Path(go.transform) + ": " + t.text.Replace("\n", " / "));
             }
             return sb.ToString().TrimEnd();

@@ -352,6 +352,7 @@ namespace GardenPlayer
 
             // ---------------------------------------------------------- edit
             EditManager editM = Add<EditManager>(Obj("EditManager"));
+            Engine.LeaveNull(editM, "currentEditObj");
             editM.inventoryPanel = Ui("Inventory");
             editM.invenList = Obj("List", editM.inventoryPanel.transform);
             for (int i = 0; i < 6; i++)
