@@ -618,11 +618,6 @@ public class MyLittleTManager : MonoBehaviour
         refreshAchieveUI();
     }
 
-    public void hideAchievePanel()
-    {
-        achievePanel.SetActive(false);
-    }
-
     public void getReward(int rowNum)
     {
         SavedAchieve achieve = _dM.myPlayerData.myAchieves[rowNum];
@@ -741,11 +736,6 @@ public class MyLittleTManager : MonoBehaviour
     public void showCapturePanel()
     {
         capturePanel.SetActive(true);
-    }
-
-    public void hideCapturePanel()
-    {
-        capturePanel.SetActive(false);
     }
 
     public void shareCapture()
