@@ -196,7 +196,6 @@ public class MyLittleTManager : MonoBehaviour
         guideMode = _dM.myPlayerData.selected_preset_num == -1;
         _panZoom.guideMode = guideMode;
         _dM.checkGrowthTime();
-        _dM.updatePlantState();
         _plantM.CatLoad();
         _plantM.VisonLoad();
         for (int i = 0; i < _dM.myPlayerData.savedWeeds.Count; i++)
