@@ -534,7 +534,6 @@ namespace GardenPlayer
                         Obj("Part " + k, item);
                     Kids(Obj("Colours", Obj("ColourBox", item).transform).transform, 3, true);
                 }
-                Kids(item, 8);
             }
             return group;
         }
