@@ -352,7 +352,9 @@ public class MyLittleTManager : MonoBehaviour
         PlayerData pd = _dM.myPlayerData;
         for (int f = 0; f < framePlaces.Length; f++)
         {
-            for (int c = 0; c < cycles && pd.myframes[f] != 0 && _dM.checkWildCnt(f); c++)
+            if (pd.myframes[f] == 0)
+                continue;
+            for (int c = 0; c < cycles && _dM.checkWildCnt(f); c++)
             {
                 SavedWeeds newWeeds = new SavedWeeds();
                 newWeeds.weeds_seq = ++pd.last_wild_seq;
