@@ -756,11 +756,13 @@ public class DataManager : MonoBehaviour
 
     /// <summary>
     /// The array number depends on the type: 15 draws 0 to 4, 17 and above draw 1 to 11, and all
-    /// others use 0. A -1 from the draw is added as an achievement as it is.
+    /// others use 0. Nothing is added when the draw gives -1.
     /// </summary>
     public void enqueueAchieve()
     {
         int selectAchieveNum = getNotPlacedAchieveNum();
+        if (selectAchieveNum == -1)
+            return;
         SavedAchieve newAchieve = new SavedAchieve();
         newAchieve.current_amount = 0;
         if (selectAchieveNum == 15)//unigue

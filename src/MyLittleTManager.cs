@@ -204,10 +204,14 @@ public class MyLittleTManager : MonoBehaviour
         }
         WeedsCycle();
         _musicM.InitMusic(_dM.myPlayerData.musicOn);
+        if (guideMode && _dM.myPlayerData.myAchieves.Count == 0)
+        {
+            _dM.setAllAchieve();
+            _dM.myPlayerData.worm_cnt++;    // the bait of the guide's fishing step
+        }
         RefreshGoldAndWorm();
         if (guideMode)
         {
-            _dM.setAllAchieve();
             _selectPreset.gameObject.SetActive(true);
         }
         else if (_dM.myPlayerData.last_stamp_date != _dM.serverTime.Now.ToShortDateString())
@@ -511,14 +515,15 @@ public class MyLittleTManager : MonoBehaviour
     /// <summary>
     /// Shows animals 2 to 11 whose grown plant stands on the shown frame (the cat and the vison are
     /// loaded by PlantManager), and turns on the heart mark of each animal with a present waiting.
+    /// A newcomer waits for the next refresh while another's first-visit panel is open.
     /// </summary>
     public void refreshAnimal()
     {
         int[] eventOpen = _eventM.checkAnimalEvent();
-        for (int a = 1; a <= 11; a++)
+        for (int a = 1; a <= 12; a++)
         {
             Transform animalTr = animalGroupTr.GetChild(a - 1);
-            if (a > 1)
+            if (a > 1 && a < 12)
             {
                 SavedPlant host = null;
                 foreach (SavedPlant p in _dM.myPlayerData.savedPlants)
@@ -528,6 +533,8 @@ public class MyLittleTManager : MonoBehaviour
                         && (a != 7 && a != 8 || _dM.checkAnimalAppearable(a, p)))
                         host = p;
                 }
+                if (newAnimalPanel.activeSelf && _dM.myPlayerData.myAnimals[a].visit_cnt == 0)
+                    host = null;
                 bool wasShown = animalTr.gameObject.activeSelf;
                 animalTr.gameObject.SetActive(host != null);
                 if (host != null)
@@ -643,6 +650,7 @@ public class MyLittleTManager : MonoBehaviour
         animalEventUIObj.SetActive(false);
         _editM.showInventory();
         _plantM.plantEditAreaOn(currentFrame);
+        editMotionSwitch(false);
         SoundPlay(SoundTarget.BtnSound);
     }
 
@@ -652,9 +660,20 @@ public class MyLittleTManager : MonoBehaviour
         editMode = false;
         _editM.hideInventory();
         _plantM.plantEditAreaOff();
+        editMotionSwitch(true);
         _dM.SaveJson();
         refreshAnimal();
         SoundPlay(SoundTarget.BtnCloseSound);
+    }
+
+    /// <summary>
+    /// Plants and decos stand still while the garden is edited.
+    /// </summary>
+    void editMotionSwitch(bool on)
+    {
+        _plantM.allPlantAnimatorSwitch(on);
+        foreach (Deco deco in _plantM.loadedDeco)
+            deco.motionSwitch(on);
     }
 
     //----------------------------------------------------------------- frames and camera
@@ -697,6 +716,7 @@ public class MyLittleTManager : MonoBehaviour
     public void zoomIn()
     {
         zoomOutMode = false;
+        _panZoom.fixCamFlag = false;
         Transform frameTr = framePlaces[currentFrame].transform;
         _panZoom.transform.position = new Vector3(frameTr.position.x, frameTr.position.y, _panZoom.transform.position.z);
         _panZoom.UpdateBounds(framePlaces[currentFrame].GetComponent<BoxCollider2D>());

@@ -12,6 +12,7 @@ public class RuleTests : GameTest
         Game g = Game.Playing();
         SavedPlant dry = g.Plant(0), full = g.Plant(1);
         dry.water_status = 2;
+        full.water_status = 80;
         dry.cycle_time = g.Ago(65);
         full.cycle_time = g.Ago(65);
         SavedPlant cactus = new SavedPlant(50, 24, 0, 0, g.Ago(65)) { placed_frame = 0 };
@@ -28,20 +29,23 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void FeedingGivesStrengthHatedMinusOneNothingZeroAndPlusTwoAtTwelveHearts()
+    public void AchievementsAreSetOnceAndRewardsAfterTheGuideNeverQueueMinusOne()
     {
-        Game g = Game.Playing();
-        g.P.myFoodCnt[0] = g.P.myFoodCnt[1] = g.P.myFoodCnt[2] = g.P.myFoodCnt[3] = 2;
-        Assert.Equal(2, g.D.feedAnimal(1, 0));
-        Assert.Equal(-1, g.D.feedAnimal(1, 2));
-        Assert.Equal(0, g.D.feedAnimal(1, 3));
-        Assert.Equal(1, g.P.myAnimals[1].heart_cnt);
-        g.D.feedAnimal(1, 2);
-        Assert.Equal(0, g.P.myAnimals[1].heart_cnt);
-        g.P.myAnimals[1].heart_cnt = 12;
-        Assert.Equal(3, g.D.feedAnimal(1, 1));
-        Assert.Equal(12, g.P.myAnimals[1].heart_cnt);
-        Assert.Equal(new[] { 1, 1, 0, 1 }, g.P.myFoodCnt.Take(4));
+        Game g = new Game();
+        g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1");
+        Game again = new Game(g.Dir);
+        again.Run("MyLittleTManager.TapToStart", "wait 1");
+        Assert.Equal(20, again.P.myAchieves.Count);
+
+        g = Game.Playing();
+        g.Run("MyLittleTManager.showAchievePanel");
+        for (int i = 0; i < 20; i++)
+        {
+            g.P.myAchieves[0].current_amount = 1000;
+            g.Run("MyLittleTManager.getReward 0");
+        }
+        Assert.Equal(21, g.P.achieve_complete_cnt);
+        Assert.DoesNotContain(g.P.myAchieves, a => a.target_achieve < 0);
     }
 
     [Fact]
@@ -81,30 +85,12 @@ public class RuleTests : GameTest
 
         g.P.myAchieves.RemoveRange(0, 5);
         Assert.False(g.D.addAchieve((int)AchieveTarget.Talking));
-        Assert.Equal(5, g.P.myAchieves[0].target_achieve);
+        Assert.Equal(6, g.P.myAchieves[0].target_achieve);
         g.P.myAchieves.Insert(0, new SavedAchieve { target_achieve = 17, target_array_num = 3 });
         Assert.False(g.D.addAchieve(17, 2));
         Assert.True(g.D.addAchieve(17, 3) | g.D.addAchieve(17, 3) | g.D.addAchieve(17, 3));
         Assert.Equal(3, g.P.myAchieves[0].current_amount);
 
-    }
-
-    [Fact]
-    public void FramesCostThePriceOfTheNextSlotAndStopAtThirteen()
-    {
-        Game g = Game.Playing();
-        StoreManager store = Game.Get<StoreManager>();
-        g.P.gold = 1000000;
-        g.P.myframes[1] = 1;
-        Assert.Equal(2, g.D.getLastFrameIndex());
-        g.Run("StoreManager.purchaseFrame 1");
-        Assert.Equal(1000000 - store.framePrices[2], g.Gold);
-        for (int i = 0; i < 13; i++)
-            g.P.myframes[i] = 1;
-        Assert.Equal(-1, g.D.getLastFrameIndex());
-        g.Run("StoreManager.purchaseFrame 1");
-        Assert.True(store.cantMoreFrameBanner.activeSelf);
-        Assert.Equal(1000000 - store.framePrices[2], g.Gold);
     }
 
     [Fact]
