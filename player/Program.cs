@@ -21,7 +21,7 @@ namespace GardenPlayer
             Scenes.Register();
             Engine.LoadScene("PrepareScene");
             Engine.Wait(1f);
-            Console.WriteLine("Garden player. Commands: <Component>.<method> [args], tap X Y, drag X1 Y1 X2 Y2, wait S, pause, resume, screen, quit");
+            Console.WriteLine("Garden player. Commands: <Component>.<method> [args], tap X Y, drag X1 Y1 X2 Y2, scroll AMOUNT, wait S, pause, resume, screen, quit");
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             string line;
             while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
@@ -60,6 +60,10 @@ namespace GardenPlayer
                     return "";
                 case "drag":
                     Drag(new Vector2(F(words[1]), F(words[2])), new Vector2(F(words[3]), F(words[4])));
+                    return "";
+                case "scroll":
+                    Engine.Scroll(F(words[1]));
+                    Engine.Step();
                     return "";
                 case "wait":
                     Engine.Wait(F(words[1]));
@@ -153,16 +157,18 @@ namespace GardenPlayer
         }
 
         /// <summary>
-        /// Press, move in steps of at most half a unit, release.
+        /// Press, move in steps of at most half a unit, release. The finger moves on the screen:
+        /// the two points are taken to screen points once, at the press.
         /// </summary>
         public static void Drag(Vector2 from, Vector2 to)
         {
-            Engine.PointerDown(from);
+            Vector3 a = Engine.ToScreen(from), b = Engine.ToScreen(to);
+            Engine.PointerDown(a);
             Engine.Step();
             int steps = Mathf.Max(1, Mathf.CeilToInt(Vector2.Distance(from, to) / 0.5f));
             for (int i = 1; i <= steps; i++)
             {
-                Engine.PointerMove(Vector2.Lerp(from, to, (float)i / steps));
+                Engine.PointerMove(Vector3.Lerp(a, b, (float)i / steps));
                 Engine.Step();
             }
             Engine.PointerUp();

@@ -318,7 +318,7 @@ public class EventManager : MonoBehaviour
     public void feedYes()
     {
         feedFoodPanel.SetActive(false);
-        foodPanel.SetActive(false);
+        hideFoodPanel();
         int feedResult = _dM.feedAnimal(currentAnimalNum, currentPresentNum);
 
         Vector3 emotionPos = new Vector3(0, 1.0f, -5.0f);

@@ -105,8 +105,7 @@ public class FishingManager : MonoBehaviour, IPointerDownHandler
 
     public void fishingStart()
     {
-        // Locks the camera before the bait check, so it stays fixed even when the player has no
-        // bait and the round quits.
+        // Locks the camera before the bait check; QuitFishing's zoomIn frees it again.
         _myLittleM._panZoom.fixCamFlag = true;
         if (_myLittleM._dM.myPlayerData.worm_cnt > 0)
         {

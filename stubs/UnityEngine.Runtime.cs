@@ -382,6 +382,8 @@ namespace UnityEngine
 
         public static void Step()
         {
+            if (QuitRequested)
+                return;
             Game(() =>
             {
                 frame++;
@@ -409,7 +411,7 @@ namespace UnityEngine
         public static void Wait(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
-            for (int i = 0; i < frames && !QuitRequested; i++) Step();
+            for (int i = 0; i < frames; i++) Step();
         }
 
         public static void Post(Action a) { posted.Enqueue(a); }
@@ -426,25 +428,16 @@ namespace UnityEngine
             });
         }
 
-        public static void PointerDown(Vector2 world)
+        public static void PointerDown(Vector3 screen)
         {
-            Input.mouse = Input.lastFrameMouse = ToScreen(world);
+            Input.mouse = Input.lastFrameMouse = screen;
             Input.pendDown = Input.held = true;
         }
-        public static void PointerMove(Vector2 world) { Input.mouse = ToScreen(world); }
+        public static void PointerMove(Vector3 screen) { Input.mouse = screen; }
         public static void PointerUp() { Input.pendUp = true; Input.held = false; }
         public static void Scroll(float d) { Input.pendScroll += d; }
 
-        public static void Tap(Vector2 world) { PointerDown(world); Step(); PointerUp(); Step(); }
-
-        public static void Drag(Vector2 a, Vector2 b)
-        {
-            PointerDown(a);
-            Step();
-            for (int i = 1; i <= 5; i++) { PointerMove(Vector2.Lerp(a, b, i / 5f)); Step(); }
-            PointerUp();
-            Step();
-        }
+        public static void Tap(Vector2 world) { PointerDown(ToScreen(world)); Step(); PointerUp(); Step(); }
 
         public static void SendPause(bool paused)
         {
@@ -1229,7 +1222,7 @@ namespace UnityEngine
 
         internal static Camera MainCamera() => FindMainCamera(true);
 
-        static Vector3 ToScreen(Vector2 world)
+        public static Vector3 ToScreen(Vector2 world)
         {
             Camera c = MainCamera();
             Vector3 p = c != null ? c.WorldToScreenPoint(world) : Camera.ToScreen(new Vector3(0f, 0f, -10f), 5f, world);

@@ -49,11 +49,32 @@ public sealed class Game
         return g;
     }
 
-    /// <summary>A new player past the guide, with the first-visit panel closed.</summary>
+    /// <summary>
+    /// The guide as a new player plays it, step by step: watering, water all, the guide food, the
+    /// sickle over the nine weeds, a fishing round (bite, reel), the cat, feeding, achievements and
+    /// the reward.
+    /// </summary>
+    public static readonly string[][] GuideSteps =
+    {
+        new[] { "GuideManager.hideWelcome", "GuideManager.guideAction 0", "wait 1", "GuideManager.guideAction 1", "wait 4" },
+        new[] { "tap 2 3", "wait 3" },
+        new[] { "GuideManager.guideAction 3", "drag -5 -2 5 -2", "wait 2" },
+        new[] { "GuideManager.guideAction 4", "wait 5", "FishingManager.OnPointerDown null" }
+            .Concat(Enumerable.Repeat("FishingManager.OnPointerDown null", 20)).Concat(new[] { "wait 5" }).ToArray(),
+        new[] { "FishingManager.OnPointerDown null", "wait 2" },
+        new[] { "GuideManager.guideAction 5", "wait 1", "GuideManager.guideAction 6", "wait 1" },
+        new[] { "GuideManager.guideAction 7", "wait 4" },
+        new[] { "GuideManager.guideAction 8", "wait 1" },
+        new[] { "GuideManager.guideAction 9", "wait 1" },
+    };
+
+    /// <summary>A new player who played the guide to its end, with the first-visit panel closed.</summary>
     public static Game Playing()
     {
         Game g = NewPlayer();
-        g.Run("GuideManager.guideEnd", "NewAnimalPanel.SetActive false");
+        foreach (string[] step in GuideSteps)
+            g.Run(step);
+        g.Run("NewAnimalPanel.SetActive false");
         return g;
     }
 
@@ -62,6 +83,17 @@ public sealed class Game
         foreach (string line in lines)
             Commands.Run(line);
     }
+
+    /// <summary>Taps a point once no bubble floats over it, as a player waits for it to pass.</summary>
+    public void Tap(Vector3 p)
+    {
+        for (Collider2D c; (c = Physics2D.OverlapPoint(p)) != null && c.GetComponent<Bubble>() != null; )
+            Run("wait 0.5");
+        Run("tap " + p.x + " " + p.y);
+    }
+
+    /// <summary>The gold expected, give or take the few coins of bubbles that pop meanwhile.</summary>
+    public void GoldIs(int expected) { Assert.InRange(Gold, expected, expected + 20); }
 
     public string Screen { get { return Commands.Screen(); } }
     public static T Get<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(true); }

@@ -112,31 +112,37 @@ public class JobTests : GameTest
     {
         Game g = Game.NewPlayer();
         GuideManager guide = g.M._guideM;
-        g.Run("GuideManager.hideWelcome", "GuideManager.guideAction 0", "wait 1", "GuideManager.guideAction 1", "wait 4");
+        string[][] steps = Game.GuideSteps;
+        g.Run(steps[0]);
         Assert.Equal(2, guide.guide_state);
         Assert.All(g.P.savedPlants, p => Assert.Equal(100, p.water_status));
-        g.Run("tap 2 3", "wait 3");
+        g.Run(steps[1]);
         Assert.Equal(1, g.P.myFoodCnt[1]);
         Assert.True(guide.guideWeedsP.gameObject.activeSelf);
-        g.Run("GuideManager.guideAction 3", "drag -5 -2 5 -2", "wait 2");
+        g.Run(steps[2]);
         Assert.Equal(4, guide.guide_state);
         Assert.False(g.M.sickle.activeSelf);
-        g.Run("GuideManager.guideAction 4", "wait 2");
+        Assert.Equal(1, g.P.worm_cnt);
+        int gold = g.Gold;
+        g.Run(steps[3]);
+        Assert.Equal("You earned 10000 G!", TextOf(g.M._fishingM.resultPanel.transform.GetChild(0).GetChild(0)));
+        Assert.InRange(g.Gold, gold + 10000, gold + 10100);
+        g.Run(steps[4]);
         Assert.Equal(5, guide.guide_state);
-        g.Run("GuideManager.guideAction 5", "wait 1", "GuideManager.guideAction 6", "wait 1");
+        g.Run(steps[5]);
         Assert.Equal(1, g.M.selectedAnimal);
         Assert.True(g.M._eventM.foodPanel.activeSelf);
-        g.Run("GuideManager.guideAction 7", "wait 4");
+        g.Run(steps[6]);
         Assert.Equal(1, g.P.myAnimals[1].heart_cnt);
         Assert.Equal(8, guide.guide_state);
-        g.Run("GuideManager.guideAction 8", "wait 1");
+        g.Run(steps[7]);
         Assert.True(g.M.achievePanel.activeSelf);
-        int gold = g.Gold;
-        g.Run("GuideManager.guideAction 9", "wait 1");
+        gold = g.Gold;
+        g.Run(steps[8]);
         Assert.InRange(g.Gold, gold + 1000, gold + 1100);
         Assert.False(g.M.guideMode);
         Assert.False(guide.gameObject.activeSelf);
-        Assert.DoesNotContain(g.P.myAchieves, a => a.target_achieve == 0);
+        Assert.DoesNotContain(g.P.myAchieves, a => a.target_achieve <= 0);
         Assert.Contains("\"achieve_complete_cnt\": 1", g.Cloud);
     }
 
@@ -145,6 +151,7 @@ public class JobTests : GameTest
     {
         Game g = Game.Playing();
         SavedPlant p = g.Plant(0);
+        p.water_status = 80;
         p.cycle_time = g.Ago(41);
         g.Run("wait 61");
         Assert.Equal(2, p.grow_level);
@@ -217,11 +224,16 @@ public class JobTests : GameTest
 
         for (int i = 0; i < 7; i++)
             g.P.savedPlants.Add(new SavedPlant(100 + i, 0, 0, 0, g.Ago(0)) { placed_frame = 0 });
-        g.Run("MyLittleTManager.EditModeOff", "MyLittleTManager.EditModeOn", "EditManager.selectInventoryItem 0");
+        Transform deco = g.M._plantM.loadedDeco[0].transform;
+        g.Run("MyLittleTManager.EditModeOff", "MyLittleTManager.EditModeOn", "wait 1");
+        Vector3 at = deco.localPosition;
+        g.Run("wait 3", "EditManager.selectInventoryItem 0");
+        Assert.Equal(at, deco.localPosition);
         Assert.Equal("화분이 가득 찼습니다.", g.Notice);
-        g.Run("MyLittleTManager.EditModeOff");
+        g.Run("MyLittleTManager.EditModeOff", "wait 3");
         Assert.False(g.M.editMode);
         Assert.False(edit.inventoryPanel.activeSelf);
+        Assert.NotEqual(at, deco.localPosition);
     }
 
     [Fact]
@@ -233,7 +245,7 @@ public class JobTests : GameTest
         g.Run("StoreManager.changeColor @StoreManager.tabGroupTrs/0/2/5/0", "StoreManager.purchasePlant 2", "StoreManager.purchasePlant 3");
         Assert.Equal(1, g.P.savedPlants[5].color_id);
         Assert.Equal(0, g.P.savedPlants[6].color_id);
-        Assert.Equal(100000 - 900 - 1200, g.Gold);
+        g.GoldIs(100000 - 900 - 1200);
         g.Run("StoreManager.changeColor @StoreManager.tabGroupTrs/1/0/5/0", "StoreManager.changeColor @StoreManager.tabGroupTrs/1/0/5/0", "StoreManager.purchaseDeco 0");
         Assert.Equal(2, g.P.savedDecos[0].color_id);
         g.Run("StoreManager.purchaseFrame 3");
@@ -248,6 +260,11 @@ public class JobTests : GameTest
         g.Run("StoreManager.showTab 0");
         Assert.True(store.tabGroupTrs[0].GetChild(1).GetChild(7).gameObject.activeSelf);
         Assert.False(store.tabGroupTrs[0].GetChild(0).GetChild(7).gameObject.activeSelf);
+
+        for (int i = 0; i < 13; i++)
+            g.P.myframes[i] = 1;
+        g.Run("StoreManager.purchaseFrame 1");
+        Assert.True(store.cantMoreFrameBanner.activeSelf);
     }
 
     [Fact]
@@ -268,10 +285,14 @@ public class JobTests : GameTest
         Assert.Equal(30f, Camera.main.orthographicSize, 0);
         g.Run("MyLittleTManager.zoomIn", "wait 10");
         Assert.Equal(11.63f, Camera.main.orthographicSize, 0);
-        for (int i = 0; i < 30; i++) { Engine.Scroll(1f); Engine.Step(); }
+        g.Run(Enumerable.Repeat("scroll 1", 30).ToArray());
         Assert.Equal(g.M._panZoom.zoomOutMin, Camera.main.orthographicSize, 2);
+        g.Run("drag 80 0 79 0");
+        Assert.Equal(81f, g.M._panZoom.transform.position.x, 1);
         g.Run("drag 80 0 70 0");
         Assert.Equal(80f + 6f - 3.6f * 1080f / 1920f, g.M._panZoom.transform.position.x, 1);
+        g.Run("scroll -2");
+        Assert.Equal(g.M._panZoom.zoomOutMin + 2f, Camera.main.orthographicSize, 2);
     }
 
     [Fact]
@@ -289,7 +310,7 @@ public class JobTests : GameTest
         Assert.Equal(new[] { 18, 19, 20 }, g.P.savedPlants.Skip(5).Select(p => p.plant_id));
         int gold = g.Gold;
         g.Run("CashStoreManager.purchaseGold 1", "wait 1");
-        Assert.Equal(gold + 55000, g.Gold);
+        g.GoldIs(gold + 55000);
         Assert.Equal(new[] { "package_0", "gold_55000" }, g.P.inappList.Select(i => i.product_id));
         Assert.Equal(new[] { "package_0", "gold_55000" }, UnityEngine.Purchasing.UnityPurchasing.StubConfirmed);
         Assert.False(g.M.buyingProcess);
@@ -304,7 +325,7 @@ public class JobTests : GameTest
         g.Run("CashStoreManager.showAds 0", "wait 1");
         Assert.True(cash.ads_reward_popup_obj.activeSelf);
         g.Run("CashStoreManager.hideAdsComplete", "CashStoreManager.showAds 1", "wait 1", "CashStoreManager.hideAdsComplete");
-        Assert.Equal(gold + 4000, g.Gold);
+        g.GoldIs(gold + 4000);
         Assert.Equal(2, g.P.worm_cnt);
         g.Run("CashStoreManager.showAds 2", "wait 1", "CashStoreManager.hideAdsComplete");
         Assert.Equal(1, g.P.myFoodCnt.Sum());
@@ -355,12 +376,17 @@ public class JobTests : GameTest
         Game g = Game.Playing();
         Transform rabbit = g.M.animalGroupTr.GetChild(1);
         g.Plant(1).grow_level = 12;
+        g.Plant(4).grow_level = 12;
         g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
         Assert.True(rabbit.gameObject.activeSelf);
         Assert.Equal("Rabbit", TextOf(g.M.newAnimalPanel.transform.GetChild(1)));
         Assert.Equal(1, g.P.myAnimals[2].visit_cnt);
+        g.Run("NewAnimalPanel.SetActive false", "wait 60");
+        Assert.Equal("Duck", TextOf(g.M.newAnimalPanel.transform.GetChild(1)));
+        Assert.Equal(1, g.P.myAnimals[5].visit_cnt);
 
-        g.Run("NewAnimalPanel.SetActive false", "tap " + rabbit.position.x + " " + rabbit.position.y);
+        g.Run("NewAnimalPanel.SetActive false");
+        g.Tap(rabbit.position);
         Assert.Equal(2, g.M.selectedAnimal);
         Assert.True(g.M.animalEventUIObj.activeSelf);
         EventManager ev = g.M._eventM;
@@ -382,6 +408,7 @@ public class JobTests : GameTest
         g.Run("EventManager.showFoodPanel", "EventManager.selectFood @EventManager.foodListGroupTr/0/0", "EventManager.feedYes");
         Assert.True(ev.nothingEmotion.activeSelf);
         Assert.Equal(0, g.P.myFoodCnt.Sum());
+        Assert.False(g.M._panZoom.fixCamFlag);
 
         g.P.myAnimals[2].heart_cnt = 12;
         g.P.myAnimals[2].present = new[] { true, true, true };
@@ -404,7 +431,8 @@ public class JobTests : GameTest
         g.P.myAnimals[1].present = new[] { true, true, false };
         g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
         Assert.True(heart.gameObject.activeSelf);
-        g.Run("tap " + cat.GetChild(0).position.x + " " + cat.GetChild(0).position.y, "wait 2");
+        g.Tap(cat.GetChild(0).position);
+        g.Run("wait 2");
         EventManager ev = g.M._eventM;
         Assert.True(ev.eventDialogPanel.activeSelf);
         Assert.True(g.P.myAnimals[1].present[2]);
@@ -420,7 +448,9 @@ public class JobTests : GameTest
 
         for (int a = 1; a <= 11; a++)
             g.P.myAnimals[a].present = new[] { true, true, true };
-        g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff", "tap " + cat.GetChild(0).position.x + " " + cat.GetChild(0).position.y, "wait 2");
+        g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
+        g.Tap(cat.GetChild(0).position);
+        g.Run("wait 2");
         Assert.True(g.P.endingFlag);
         Assert.Contains(g.P.savedDecos, d => d.deco_id == 6);
         while (ev.eventDialogPanel.activeSelf)
@@ -432,6 +462,13 @@ public class JobTests : GameTest
         Assert.Equal(2, ev.pastEventGroupTr.childCount);
         g.Run("EventManager.hidePastEventPopup", "wait 1");
         Assert.Equal(0, ev.pastEventGroupTr.childCount);
+
+        g.P.myAnimals[12].heart_cnt = 4;
+        g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
+        g.Tap(g.M.animalGroupTr.GetChild(11).GetChild(0).position);
+        g.Run("wait 2");
+        Assert.True(g.P.myAnimals[12].present[0]);
+        Assert.True(ev.eventDialogPanel.activeSelf);
     }
 
     [Fact]
@@ -486,7 +523,7 @@ public class JobTests : GameTest
         Assert.True(g.M.achieveGroupTr.GetChild(4).GetChild(3).gameObject.activeSelf);
         int gold = g.Gold;
         g.Run("MyLittleTManager.getReward 4");
-        Assert.Equal(gold + 800, g.Gold);
+        g.GoldIs(gold + 800);
         Assert.Equal(count, g.P.myAchieves.Count);
         Assert.Equal(2, g.P.achieve_complete_cnt);
         Assert.DoesNotContain(g.P.myAchieves.Take(count - 1), a => a.target_achieve == 5);
@@ -525,13 +562,13 @@ public class JobTests : GameTest
         Game g = Game.Playing();
         int gold = g.Gold;
         g.Run("MyLittleTManager.GetAttendance", "MyLittleTManager.GetAttendance");
-        Assert.Equal(gold + 500, g.Gold);
+        g.GoldIs(gold + 500);
         Assert.Equal(1, g.P.worm_cnt);
         Assert.Equal("You already got today's reward.", g.Notice);
 
         g.P.last_stamp_date = g.D.serverTime.Now.AddDays(-1).ToShortDateString();
         g.Run("Admob1N1Manager.ShowRewardAd 5", "wait 1");
-        Assert.Equal(gold + 500 + 1400, g.Gold);
+        g.GoldIs(gold + 500 + 1400);
         Assert.Equal(3, g.P.worm_cnt);
         Assert.Equal(2, g.P.daily_index);
     }
