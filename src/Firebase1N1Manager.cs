@@ -26,6 +26,7 @@ public class Firebase1N1Manager : MonoBehaviour
     public string webclientId_android = "";
 
     private GoogleSignInConfiguration configuration;
+    private WWWForm shareForm; // the screenshot waiting for the Facebook login
 
     /// <summary>
     /// Returns null when no user is signed in even after re-initialising auth.
@@ -138,26 +139,30 @@ public class Firebase1N1Manager : MonoBehaviour
     }
     void LoginResult(IResult result)
     {
-
+        if (result.Error != null || result.Cancelled)
+        {
+            Debug.Log("Facebook login cancelled or failed, the screenshot is not shared: " + result);
+            return;
+        }
+        FB.API("me/photos",
+            HttpMethod.POST,
+            ShareScreenShotCallback,
+            shareForm
+            );
     }
 
     /// <summary>
-    /// The Facebook login is only started here and not awaited, so the upload can run before login
-    /// finishes.
+    /// Keeps the picture and starts the Facebook login; LoginResult posts it once the login succeeded.
     /// </summary>
     public void ShareScreenShot(Texture2D screenShot)
     {
-        LoginToFB();
         WWWForm wwWForm = new WWWForm();
         byte[] screenShotPng = screenShot.EncodeToPNG();
         // Time.time keeps file names distinct within one session.
         string fileName = "Teldavo_" + Time.time.ToString() + ".png";
         wwWForm.AddBinaryData("image", screenShotPng, fileName);
-        FB.API("me/photos",
-            HttpMethod.POST,
-            ShareScreenShotCallback,
-            wwWForm
-            );
+        shareForm = wwWForm;
+        LoginToFB();
     }
     void ShareScreenShotCallback(IResult result)
     {

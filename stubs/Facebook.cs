@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity), plus UnityEngine.WWWForm that FB.API takes.
 // A plain stand-in with no network: every answer comes on the frame loop (Engine.Post). Logins follow
-// FB.StubOutcome ("ok" | "cancel" | "fail"; env GARDEN_FACEBOOK, read on first use); FB.API records what was
-// posted in FB.StubPosted and answers success.
+// FB.StubOutcome ("ok" | "cancel" | "fail"; env GARDEN_FACEBOOK, read on first use); FB.API answers an error
+// when no one is logged in, else records what was posted in FB.StubPosted and answers success.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -102,9 +102,15 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
         {
-            string fields = formData == null ? "" : " " + string.Join(" ", formData.Fields.ToArray());
-            StubPosted.Add(method + " " + query + fields);
-            var result = new StubResult { RawResult = "{\"id\":\"" + (StubPosted.Count + 100000) + "\"}" };
+            var result = new StubResult();
+            if (!IsLoggedIn)
+                result.Error = "An active access token must be used to query information about the current user.";
+            else
+            {
+                string fields = formData == null ? "" : " " + string.Join(" ", formData.Fields.ToArray());
+                StubPosted.Add(method + " " + query + fields);
+                result.RawResult = "{\"id\":\"" + (StubPosted.Count + 100000) + "\"}";
+            }
             Engine.Post(() => { if (callback != null) callback(result); });
         }
 

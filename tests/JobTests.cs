@@ -545,6 +545,10 @@ public class JobTests : GameTest
         g.Run("MyLittleTManager.shareCapture", "wait 1");
         Assert.False(g.M.capturePanel.activeSelf);
         Assert.Contains("me/photos", Facebook.Unity.FB.StubPosted.Single());
+
+        Facebook.Unity.FB.StubOutcome = "cancel";
+        g.Run("MyLittleTManager.showCapturePanel", "MyLittleTManager.shareCapture", "wait 1");
+        Assert.Single(Facebook.Unity.FB.StubPosted);
     }
 
     [Fact]
