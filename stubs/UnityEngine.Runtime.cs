@@ -480,7 +480,7 @@ namespace UnityEngine
             PlayerPrefs.ResetCache();
             Random.InitState(0);
             Social.ProgressReports.Clear();
-            Application.platform = RuntimePlatform.WindowsPlayer;
+            Application.platform = Application.EnvPlatform();
             now = frame = Handheld.VibrateCount = 0;
             pendingScene = CurrentScene = null;
             pressedCollider = null;

@@ -195,7 +195,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
+        // Env GARDEN_PLATFORM (e.g. OSXPlayer), else WindowsPlayer; read again by Engine.Reset.
+        public static RuntimePlatform platform { get; set; } = EnvPlatform();
+        internal static RuntimePlatform EnvPlatform() => (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Environment.GetEnvironmentVariable("GARDEN_PLATFORM") ?? "WindowsPlayer");
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static string persistentDataPath => Engine.DataPath;
         public static void Quit() { Engine.QuitRequested = true; }

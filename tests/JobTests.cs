@@ -73,18 +73,22 @@ public class JobTests : GameTest
     [Fact]
     public void Job04_LocalFileModeWritesAndReadsPlayerdataJson()
     {
-        Game g = new Game();
-        Application.platform = RuntimePlatform.OSXPlayer;
-        g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1", "SelectPreset.ConfirmPresetEvent", "wait 2", "pause");
-        Assert.Equal(4, g.D.loginState);
-        string path = Path.Combine(g.Dir, "playerdata.json");
-        Assert.Contains("\"selected_preset_num\":0", File.ReadAllText(path).Replace(" ", ""));
+        string platform = Environment.GetEnvironmentVariable("GARDEN_PLATFORM");
+        Environment.SetEnvironmentVariable("GARDEN_PLATFORM", "OSXPlayer");
+        try
+        {
+            Game g = new Game();
+            g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1", "SelectPreset.ConfirmPresetEvent", "wait 2", "pause");
+            Assert.Equal(4, g.D.loginState);
+            string path = Path.Combine(g.Dir, "playerdata.json");
+            Assert.Contains("\"selected_preset_num\":0", File.ReadAllText(path).Replace(" ", ""));
 
-        Game again = new Game(g.Dir);
-        Application.platform = RuntimePlatform.OSXPlayer;
-        again.Run("MyLittleTManager.TapToStart", "wait 1");
-        Assert.Equal(0, again.P.selected_preset_num);
-        Assert.Equal(5, again.P.savedPlants.Count);
+            Game again = new Game(g.Dir);
+            again.Run("MyLittleTManager.TapToStart", "wait 1");
+            Assert.Equal(0, again.P.selected_preset_num);
+            Assert.Equal(5, again.P.savedPlants.Count);
+        }
+        finally { Environment.SetEnvironmentVariable("GARDEN_PLATFORM", platform); }
     }
 
     [Fact]
