@@ -1,6 +1,7 @@
 // Stand-in for the UTime plug-in (Assets.UTime: network UTC time).
-// A plain stand-in with no network: answers this machine's UTC clock on the frame loop (Engine.Post), or
-// (false, "offline", default) when UTime.Offline (env GARDEN_OFFLINE=1).
+// A plain stand-in with no network: answers this machine's UTC clock at launch plus the simulated time
+// since, on the frame loop (Engine.Post), or (false, "offline", default) when UTime.Offline
+// (env GARDEN_OFFLINE=1).
 using System;
 using UnityEngine;
 
@@ -15,7 +16,7 @@ namespace Assets.UTime
             Engine.Post(() =>
             {
                 if (Offline) callback(false, "offline", default(DateTime));
-                else callback(true, null, DateTime.UtcNow);
+                else callback(true, null, Engine.LaunchUtc.AddSeconds(Engine.now));
             });
         }
     }

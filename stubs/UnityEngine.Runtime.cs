@@ -345,6 +345,8 @@ namespace UnityEngine
         }
 
         internal static double now;
+        // The machine's UTC clock at launch (or at Reset); UTime adds the simulated time since.
+        internal static DateTime LaunchUtc = DateTime.UtcNow;
         internal static bool pressing;
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Camera> cameras = new List<Camera>();
@@ -481,6 +483,7 @@ namespace UnityEngine
             Random.InitState(0);
             Social.ProgressReports.Clear();
             Application.platform = Application.EnvPlatform();
+            LaunchUtc = DateTime.UtcNow;
             now = frame = Handheld.VibrateCount = 0;
             pendingScene = CurrentScene = null;
             pressedCollider = null;

@@ -555,12 +555,14 @@ public class JobTests : GameTest
     public void Job22_OfflineLoadingReturnsToTapToStartAndPauseSavesResumeResyncs()
     {
         Game g = Game.Playing();
+        g.Run("CashStoreManager.showAds 0", "wait 1");
         g.P.gold = 12345;
         g.Run("pause");
         Assert.Contains("\"gold\": 12345", g.Cloud);
         Assert.True(g.D.serverTime.bPaused);
-        g.Run("resume", "wait 1");
+        g.Run("wait 60", "resume", "wait 1");
         Assert.False(g.D.serverTime.bPaused);
+        Assert.InRange((g.D.getAdsTimes()[0] - g.D.serverTime.Now).TotalSeconds, 350, 360);
 
         Game off = new Game(g.Dir, beforeStart: () => Assets.UTime.UTime.Offline = true);
         off.Run("wait 1", "MyLittleTManager.TapToStart", "wait 1");
