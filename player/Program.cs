@@ -18,6 +18,7 @@ namespace GardenPlayer
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            UnityEngine.Random.InitState((int)DateTime.UtcNow.Ticks);
             Scenes.Register();
             Engine.LoadScene("PrepareScene");
             Engine.Wait(1f);

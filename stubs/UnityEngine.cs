@@ -120,7 +120,7 @@ namespace UnityEngine
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     }
 
-    // Seeded with 0 by Engine.Reset.
+    // Seeded with 0 by Engine.Reset; the player seeds it from the clock at launch.
     public static class Random
     {
         static System.Random rng = new System.Random(0);
