@@ -120,7 +120,7 @@ namespace UnityEngine
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     }
 
-    // Seeded with 0 by Engine.Reset.
+    // Seeded with 0 by Engine.Reset; the player seeds it from the clock at launch.
     public static class Random
     {
         static System.Random rng = new System.Random(0);
@@ -195,7 +195,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
+        // Env GARDEN_PLATFORM (e.g. OSXPlayer), else WindowsPlayer; read again by Engine.Reset.
+        public static RuntimePlatform platform { get; set; } = EnvPlatform();
+        internal static RuntimePlatform EnvPlatform() => (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Environment.GetEnvironmentVariable("GARDEN_PLATFORM") ?? "WindowsPlayer");
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static string persistentDataPath => Engine.DataPath;
         public static void Quit() { Engine.QuitRequested = true; }

@@ -73,18 +73,22 @@ public class JobTests : GameTest
     [Fact]
     public void Job04_LocalFileModeWritesAndReadsPlayerdataJson()
     {
-        Game g = new Game();
-        Application.platform = RuntimePlatform.OSXPlayer;
-        g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1", "SelectPreset.ConfirmPresetEvent", "wait 2", "pause");
-        Assert.Equal(4, g.D.loginState);
-        string path = Path.Combine(g.Dir, "playerdata.json");
-        Assert.Contains("\"selected_preset_num\":0", File.ReadAllText(path).Replace(" ", ""));
+        string platform = Environment.GetEnvironmentVariable("GARDEN_PLATFORM");
+        Environment.SetEnvironmentVariable("GARDEN_PLATFORM", "OSXPlayer");
+        try
+        {
+            Game g = new Game();
+            g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1", "SelectPreset.ConfirmPresetEvent", "wait 2", "pause");
+            Assert.Equal(4, g.D.loginState);
+            string path = Path.Combine(g.Dir, "playerdata.json");
+            Assert.Contains("\"selected_preset_num\":0", File.ReadAllText(path).Replace(" ", ""));
 
-        Game again = new Game(g.Dir);
-        Application.platform = RuntimePlatform.OSXPlayer;
-        again.Run("MyLittleTManager.TapToStart", "wait 1");
-        Assert.Equal(0, again.P.selected_preset_num);
-        Assert.Equal(5, again.P.savedPlants.Count);
+            Game again = new Game(g.Dir);
+            again.Run("MyLittleTManager.TapToStart", "wait 1");
+            Assert.Equal(0, again.P.selected_preset_num);
+            Assert.Equal(5, again.P.savedPlants.Count);
+        }
+        finally { Environment.SetEnvironmentVariable("GARDEN_PLATFORM", platform); }
     }
 
     [Fact]
@@ -592,12 +596,14 @@ public class JobTests : GameTest
     public void Job22_OfflineLoadingReturnsToTapToStartAndPauseSavesResumeResyncs()
     {
         Game g = Game.Playing();
+        g.Run("CashStoreManager.showAds 0", "wait 1");
         g.P.gold = 12345;
         g.Run("pause");
         Assert.Contains("\"gold\": 12345", g.Cloud);
         Assert.True(g.D.serverTime.bPaused);
-        g.Run("resume", "wait 1");
+        g.Run("wait 60", "resume", "wait 1");
         Assert.False(g.D.serverTime.bPaused);
+        Assert.InRange((g.D.getAdsTimes()[0] - g.D.serverTime.Now).TotalSeconds, 350, 360);
 
         Game off = new Game(g.Dir, beforeStart: () => Assets.UTime.UTime.Offline = true);
         off.Run("wait 1", "MyLittleTManager.TapToStart", "wait 1");
