@@ -93,10 +93,21 @@ namespace GardenPlayer
         static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
         /// <summary>
+        /// The billing answer's members: only a purchase that the store answered reaches them.
+        /// </summary>
+        static readonly string[] BillingAnswers =
+        {
+            "CashStoreManager.purchaseGold_complete", "CashStoreManager.purchasePackageComplete", "DataManager.AddIapInform",
+            "Purchaser.ProcessPurchase", "Purchaser.ConfirmPendingPurchase", "Purchaser.OnInitialized", "Purchaser.OnPurchaseFailed"
+        };
+
+        /// <summary>
         /// Presses a UI button: calls the public method of the scene's component, then runs a frame.
         /// </summary>
         public static void Press(string component, string method, params string[] args)
         {
+            if (BillingAnswers.Contains(component + "." + method))
+                throw new ArgumentException(component + "." + method + " is the store's answer to a purchase, not a button");
             object target = Find(component, false);
             if (target == null)
                 target = GameObject.Find(component);

@@ -303,16 +303,23 @@ public class JobTests : GameTest
     public void Job12_CashShopIsUnpaidByDefaultAndPaysWhenTheTestSetsIt()
     {
         Game g = Game.Playing();
+        int gold = g.Gold;
+        foreach (string answer in new[] { "CashStoreManager.purchaseGold_complete", "CashStoreManager.purchasePackageComplete 3",
+            "DataManager.AddIapInform t1 gold_55000", "Purchaser.ProcessPurchase null", "Purchaser.ConfirmPendingPurchase gold_55000" })
+            Assert.Throws<ArgumentException>(() => g.Run(answer));
         g.Run("CashStoreManager.purchasePackage 0", "wait 1");
         Assert.False(g.M.buyingProcess);
         Assert.False(g.P.inapp_package_purchased[0]);
         Assert.Empty(g.P.inappList);
+        Assert.Empty(UnityEngine.Purchasing.UnityPurchasing.StubConfirmed);
+        Assert.Equal(5, g.P.savedPlants.Count);
+        g.GoldIs(gold);
 
         UnityEngine.Purchasing.UnityPurchasing.StubPays = true;
         g.Run("CashStoreManager.purchasePackage 0", "wait 1");
         Assert.True(g.P.inapp_package_purchased[0]);
         Assert.Equal(new[] { 18, 19, 20 }, g.P.savedPlants.Skip(5).Select(p => p.plant_id));
-        int gold = g.Gold;
+        gold = g.Gold;
         g.Run("CashStoreManager.purchaseGold 1", "wait 1");
         g.GoldIs(gold + 55000);
         Assert.Equal(new[] { "package_0", "gold_55000" }, g.P.inappList.Select(i => i.product_id));
