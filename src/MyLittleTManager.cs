@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -335,7 +334,7 @@ public class MyLittleTManager : MonoBehaviour
     {
         GameObject newFood = Instantiate(foodPrefab, spawnTr.parent);
         newFood.transform.position = spawnTr.position;
-        newFood.GetComponent<FoodProp>().InitFood(this, _dM.foodInformData.foodInforms[UnityEngine.Random.Range(0, foodSprites.Length)]);
+        newFood.GetComponent<FoodProp>().InitFood(this, _dM.foodInformData.foodInforms[Random.Range(0, foodSprites.Length)]);
     }
 
     public void CreateWormObj(Transform spawnTr)
@@ -363,8 +362,8 @@ public class MyLittleTManager : MonoBehaviour
                 SavedWeeds newWeeds = new SavedWeeds();
                 newWeeds.weeds_seq = ++pd.last_wild_seq;
                 newWeeds.placed_frame = f;
-                newWeeds.placed_x = UnityEngine.Random.Range(weedsAreaMin.x, weedsAreaMax.x);
-                newWeeds.placed_y = UnityEngine.Random.Range(weedsAreaMin.y, weedsAreaMax.y);
+                newWeeds.placed_x = Random.Range(weedsAreaMin.x, weedsAreaMax.x);
+                newWeeds.placed_y = Random.Range(weedsAreaMin.y, weedsAreaMax.y);
                 newWeeds.seed_flag = ++pd.seed_spawn_cnt % 3 == 0;
                 pd.savedWeeds.Add(newWeeds);
                 CreateWeedsObj(newWeeds);
@@ -637,7 +636,6 @@ public class MyLittleTManager : MonoBehaviour
         _dM.myPlayerData.achieve_complete_cnt++;
         AddGold(inform.reward_gold);
         lightAchieveBtn();
-        refreshAchieveUI();
         SoundPlay(SoundTarget.Coin);
     }
 

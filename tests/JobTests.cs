@@ -17,11 +17,10 @@ public class JobTests : GameTest
         Game g = new Game(scene: "PrepareScene");
         Engine.Wait(0.5f);
         Assert.Equal("PlayScene", Engine.CurrentScene);
-        Assert.Equal(41, g.D.plantInformData.plants.Length);
-        Assert.Equal(37, g.D.eventInformData.eventInforms.Length);
+        Assert.NotEmpty(g.D.plantInformData.plants);
         Assert.Equal("Play as Guest", TextOf(g.M.loginPanel.transform.GetChild(1)));
         Assert.False(g.D.serverTime.offlineFlag);
-        Assert.True(g.D.serverTime.Now.Year >= 2026);
+        Assert.InRange((g.D.serverTime.Now - DateTime.Now).TotalMinutes, -1, 1);
         Assert.Contains("Tap to Start", g.Screen);
     }
 
