@@ -195,9 +195,10 @@ namespace GardenPlayer
             StringBuilder sb = new StringBuilder();
             MyLittleTManager m = UnityEngine.Object.FindObjectOfType<MyLittleTManager>();
             if (m != null)
-                sb.AppendLine(string.Format("state {0}  gold {1}  worms {2}  frame {3}  edit {4}  guide {5}",
+                sb.AppendLine(string.Format("state {0}  gold {1}  worms {2}  frame {3}  edit {4}  guide {5}  view {6:0.##} {7:0.##} size {8:0.##}",
                     m.currentGameState, m._dM.myPlayerData.gold, m._dM.myPlayerData.worm_cnt, m.currentFrame, m.editMode,
-                    m.guideMode ? "step " + m._guideM.guide_state : "off"));
+                    m.guideMode ? "step " + m._guideM.guide_state : "off", m._panZoom.transform.position.x,
+                    m._panZoom.transform.position.y, Camera.main.orthographicSize));
             foreach (GameObject go in Engine.AllObjects())
             {
                 if (!go.activeInHierarchy)
