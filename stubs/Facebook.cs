@@ -25,28 +25,23 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { POST }
 
     public interface IResult
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
+    public interface ILoginResult : IResult { }
 
     public interface IGraphResult : IResult { }
 
     public class AccessToken
     {
-        internal AccessToken(string tokenString, string userId) { TokenString = tokenString; UserId = userId; }
+        internal AccessToken(string tokenString) { TokenString = tokenString; }
         public static AccessToken CurrentAccessToken { get; private set; }
         public string TokenString { get; private set; }
-        public string UserId { get; private set; }
 
         internal static void StubSet(AccessToken token) { CurrentAccessToken = token; }
     }
@@ -56,7 +51,6 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public bool Cancelled { get; set; }
         public string RawResult { get; set; }
-        public AccessToken AccessToken { get; set; }
         public override string ToString()
         {
             return "Result: Error=" + (Error ?? "null") + " Cancelled=" + Cancelled + " RawResult=" + (RawResult ?? "null");
@@ -133,8 +127,7 @@ namespace Facebook.Unity
                 else if (answer == "fail") result.Error = "Login failed (stand-in)";
                 else
                 {
-                    AccessToken.StubSet(new AccessToken("local-facebook-token", "100000000000001"));
-                    result.AccessToken = AccessToken.CurrentAccessToken;
+                    AccessToken.StubSet(new AccessToken("local-facebook-token"));
                     result.RawResult = "{\"user_id\":\"100000000000001\"}";
                 }
                 if (callback != null) callback(result);

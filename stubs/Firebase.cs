@@ -22,8 +22,7 @@ namespace Firebase
 
     public class FirebaseException : Exception
     {
-        public int ErrorCode { get; private set; }
-        public FirebaseException(int errorCode, string message) : base(message) { ErrorCode = errorCode; }
+        public FirebaseException(string message) : base(message) { }
     }
 
     // Shared by the Firebase stand-in: tasks answered on the loop and the files in Engine.DataPath.
@@ -68,16 +67,12 @@ namespace Firebase
 
 namespace Firebase.Unity.Editor
 {
-    // Only records the settings.
+    // The settings change nothing here (no network).
     public static class FirebaseEditorExtensions
     {
-        public static string StubDatabaseUrl;
-        public static string StubP12FileName;
-        public static string StubP12Password;
-
-        public static void SetEditorDatabaseUrl(this FirebaseApp app, string url) { StubDatabaseUrl = url; }
-        public static void SetEditorP12FileName(this FirebaseApp app, string fileName) { StubP12FileName = fileName; }
-        public static void SetEditorP12Password(this FirebaseApp app, string password) { StubP12Password = password; }
+        public static void SetEditorDatabaseUrl(this FirebaseApp app, string url) { }
+        public static void SetEditorP12FileName(this FirebaseApp app, string fileName) { }
+        public static void SetEditorP12Password(this FirebaseApp app, string password) { }
     }
 }
 
@@ -121,7 +116,7 @@ namespace Firebase.Auth
                 JObject accounts = FirebaseAuth.Accounts(file);
                 string owner = (string)accounts[credential.Key];
                 if (owner != null && owner != UserId)
-                    throw new FirebaseException(10, "This credential is already associated with a different user account.");
+                    throw new FirebaseException("This credential is already associated with a different user account.");
                 accounts[credential.Key] = UserId;
                 StubFirebase.Save(FirebaseAuth.FileName, file);
                 return this;
@@ -210,7 +205,7 @@ namespace Firebase.Auth
         internal static void CheckCredential(Credential credential)
         {
             if (credential == null || string.IsNullOrEmpty(credential.Token))
-                throw new FirebaseException(3, "The supplied auth credential is malformed or has expired.");
+                throw new FirebaseException("The supplied auth credential is malformed or has expired.");
         }
 
         static string DerivedId(Credential credential)

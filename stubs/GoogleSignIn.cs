@@ -14,7 +14,7 @@ namespace Google
         public bool RequestIdToken;
     }
 
-    public enum GoogleSignInStatusCode { Success = 0, NetworkError = 7, Error = 13, Canceled = 16 }
+    public enum GoogleSignInStatusCode { Error = 13 }
 
     public class GoogleSignInUser
     {

@@ -103,9 +103,8 @@ namespace UnityEngine
         public Material[] materials
         {
             get { if (mats == null || mats.Length == 0) mats = new[] { new Material { name = name + " (Instance)" } }; return mats; }
-            set { mats = value; }
         }
-        public Material material { get => materials[0]; set => mats = new[] { value }; }
+        public Material material { get => materials[0]; }
         public Bounds bounds
         {
             get
@@ -139,27 +138,13 @@ namespace UnityEngine
         public bool IsName(string name) => state == name || state.EndsWith("." + name, StringComparison.Ordinal) || name.EndsWith("." + state, StringComparison.Ordinal);
     }
 
-    // Keeps its parameters and triggers; it stays in its "Default" state.
+    // It stays in its "Default" state: nothing reads its parameters and triggers.
     public class Animator : Behaviour
     {
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        HashSet<string> triggers = new HashSet<string>();
-
-        public string LastTrigger { get; private set; }
-        public List<string> Triggers { get; private set; } = new List<string>();
         public float speed { get; set; } = 1f;
 
-        internal override void AfterCopy()
-        {
-            bools = new Dictionary<string, bool>(bools);
-            triggers = new HashSet<string>(triggers);
-            Triggers = new List<string>(Triggers);
-        }
-
-        public void SetTrigger(string name) { triggers.Add(name); LastTrigger = name; Triggers.Add(name); }
-        public bool IsTriggerSet(string name) => triggers.Contains(name);
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo("Default");
     }
 

@@ -141,7 +141,7 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go != null ? go.tr : null;
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get => go != null ? go.tag : "Untagged"; set { if (go != null) go.tag = value; } }
+        public string tag { get => go != null ? go.tag : "Untagged"; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
@@ -370,7 +370,6 @@ namespace UnityEngine
 
         sealed class InvokeEntry { public MonoBehaviour mb; public string method; public double due; public float rate; public int seq; public bool cancelled; }
 
-        public static TaskScheduler Scheduler => scheduler;
         internal static bool OnLoop => onLoop;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -448,8 +447,6 @@ namespace UnityEngine
                 MonoBehaviour[] all = behaviours.ToArray();
                 foreach (MonoBehaviour mb in all)
                     if (!mb.destroyed && Live(mb.go) && mb.go.activeInHierarchy) CallMessage(mb, "OnApplicationPause", paused);
-                foreach (MonoBehaviour mb in all)
-                    if (!mb.destroyed && Live(mb.go) && mb.go.activeInHierarchy) CallMessage(mb, "OnApplicationFocus", !paused);
             });
         }
 
@@ -477,7 +474,7 @@ namespace UnityEngine
             Social.ProgressReports.Clear();
             Application.platform = Application.EnvPlatform();
             LaunchUtc = DateTime.UtcNow;
-            now = frame = Handheld.VibrateCount = 0;
+            now = frame = 0;
             pendingScene = CurrentScene = null;
             pressedCollider = null;
             QuitRequested = pressing = building = inStep = endOfFramePhase = false;

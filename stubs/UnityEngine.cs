@@ -93,8 +93,7 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { }
     }
 
     public struct Bounds
@@ -205,8 +204,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int VibrateCount;
-        public static void Vibrate() { VibrateCount++; }
+        public static void Vibrate() { }
     }
 
     public static class Debug
