@@ -49,6 +49,12 @@ namespace GardenPlayer
             return parent;
         }
 
+        /// <summary>A Text on a new child of the object that it labels.</summary>
+        static Text Label(Transform on, string name = "Label")
+        {
+            return Add<Text>(Obj(name, on));
+        }
+
         static Sprite[] Sprites(int n)
         {
             Sprite[] s = new Sprite[n];
@@ -244,9 +250,14 @@ namespace GardenPlayer
 
             GuideManager guide = Add<GuideManager>(Ui("Guide"));
             guide.guideBtns = new GameObject[10];
+            lang.guide_panel_texts = new Text[11];
             for (int i = 0; i < 10; i++)
+            {
                 guide.guideBtns[i] = Obj("GuideBtn " + i, guide.transform, false);
+                lang.guide_panel_texts[i + 1] = Label(guide.guideBtns[i].transform);
+            }
             guide.welcomeNewUser = Obj("Welcome", guide.transform, false);
+            lang.guide_panel_texts[0] = Label(guide.welcomeNewUser.transform, "Text");
             Transform guideWeeds = Obj("GuideWeeds", null, false).transform;
             for (int i = 0; i < 9; i++)
             {
@@ -270,20 +281,22 @@ namespace GardenPlayer
             preset.leftBtn = Obj("Left", preset.transform);
             preset.rightBtn = Obj("Right", preset.transform);
             preset.selectBtn = Obj("Select", preset.transform);
-            Add<Text>(Obj("Label", preset.selectBtn.transform));
+            Label(preset.selectBtn.transform);
             preset.cancelBtn = Obj("Cancel", preset.transform, false);
             preset.confirmBtn = Obj("Confirm", preset.transform, false);
             preset.selectText = Add<Text>(Obj("SelectText", preset.transform));
+            lang.select_preset_panel_texts = new[] { preset.selectText, Label(preset.selectBtn.transform, "Caption"), Label(preset.cancelBtn.transform), Label(preset.confirmBtn.transform) };
             preset.flash_slowObj = Obj("Flash", preset.transform, false);
 
             // ---------------------------------------------------------- main UI
             m.taptoStartObj = Ui("TapToStart");
-            Add<Text>(Obj("Label", m.taptoStartObj.transform)).text = "Tap to Start";
             m.loginPanel = Ui("LoginPanel");
-            lang.login_panel_texts = new Text[4];
+            m.loginingPanel = Ui("LoggingIn");
+            lang.login_panel_texts = new Text[6];
             for (int i = 0; i < 4; i++)
                 lang.login_panel_texts[i] = Add<Text>(Obj("Text " + i, m.loginPanel.transform));
-            m.loginingPanel = Ui("LoggingIn");
+            lang.login_panel_texts[4] = Label(m.loginingPanel.transform);
+            lang.login_panel_texts[5] = Label(m.taptoStartObj.transform);
             m.freezeGamePanel = Ui("FreezeGame");
             m.TopLeftBtns = Ui("TopLeftBtns", true);
             Kids(m.TopLeftBtns.transform, 2);
@@ -322,13 +335,9 @@ namespace GardenPlayer
             fade.targetTime = 2f;
             m.noticeText = Add<Text>(Obj("Text", m.noticeObj.transform));
             m.musicBarObj = Ui("MusicBar", true);
-            lang.share_panel_texts = new[] { Add<Text>(Obj("Title", m.capturePanel.transform)) };
+            lang.share_panel_texts = new[] { Label(m.capturePanel.transform, "Title"), Label(Obj("Share", m.capturePanel.transform).transform), Label(Obj("Close", m.capturePanel.transform).transform) };
             lang.achieve_reward_panel_texts = new[] { Add<Text>(Obj("Title", m.achievePanel.transform)) };
-            lang.guide_panel_texts = new[] { Add<Text>(Obj("Text", guide.welcomeNewUser.transform)) };
-            lang.select_preset_panel_texts = new[] { Add<Text>(Obj("Title", preset.transform)) };
             lang.config_panel_texts = new Text[0];
-            lang.bannser_texts = new Text[0];
-            lang.present_texts = new Text[0];
 
             // ---------------------------------------------------------- music
             MusicManager music = Add<MusicManager>(Obj("MusicManager"));
@@ -479,6 +488,14 @@ namespace GardenPlayer
             purchaser.ConsumableIDs = new[] { "gold_10000", "gold_55000", "gold_120000", "gold_300000" };
             purchaser.OnceConsumableIDs = new[] { "package_0", "package_1", "package_2", "package_3", "package_4" };
 
+            // cash_store: four package names, three gold pack names, then the ads tab.
+            lang.present_texts = new Text[8];
+            for (int i = 0; i < 7; i++)
+                lang.present_texts[i] = Label(cashM.tabGroupTrs[i < 4 ? 0 : 1].GetChild(i < 4 ? i : i - 4), "Name");
+            lang.present_texts[7] = cashM.tabBtns[2];
+            lang.bannser_texts = new[] { Label(storeM.purchasedNoticeBanner.transform), Label(storeM.notenoughMoneyAlertBanner.transform), Label(storeM.cantMoreFrameBanner.transform), Label(cashM.cantMoreBuyBanner.transform) };
+            Lock(storeM.tabGroupTrs[1].GetChild(10));
+
         }
 
         static GameObject PlantPrefab(bool spriteFlag, GameObject bubble)
@@ -519,7 +536,8 @@ namespace GardenPlayer
 
         /// <summary>
         /// A shop page: panel / view / group of items. With colours, child 0 of an item holds the
-        /// three previews and child 5/0 the three colour buttons, the first one shown.
+        /// three previews and child 5/0 the three colour buttons, the first one shown; a plant also
+        /// has its price button (6) and lock cover (7).
         /// </summary>
         static Transform ShopTab(Transform shop, string name, int items, bool colours)
         {
@@ -534,8 +552,19 @@ namespace GardenPlayer
                         Obj("Part " + k, item);
                     Kids(Obj("Colours", Obj("ColourBox", item).transform).transform, 3, true);
                 }
+                if (name == "Plants")
+                {
+                    Label(Obj("Price", item).transform);
+                    Lock(item);
+                }
             }
             return group;
+        }
+
+        /// <summary>A hidden lock cover on a shop item, a plain label in place of its art.</summary>
+        static void Lock(Transform item)
+        {
+            Label(Obj("Lock", item, false).transform).text = "Locked";
         }
 
         static PackageSet[] Packages(params int[] ids)
