@@ -88,13 +88,14 @@ namespace GardenPlayer
         static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
         /// <summary>
-        /// Presses a UI button: calls the public method of the scene's component, then runs a frame.
+        /// Presses a UI button: calls the public method of the scene's component, or of a named
+        /// object (an open one first, else a closed one), then runs a frame.
         /// </summary>
         public static void Press(string component, string method, params string[] args)
         {
             object target = Find(component, false);
             if (target == null)
-                target = GameObject.Find(component);
+                target = GameObject.Find(component) ?? Engine.AllObjects().FirstOrDefault(go => go.name == component);
             if (target == null)
                 throw new ArgumentException("no component or object " + component);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)

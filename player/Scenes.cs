@@ -449,7 +449,7 @@ namespace GardenPlayer
 
             // ---------------------------------------------------------- shops
             StoreManager storeM = Add<StoreManager>(Obj("StoreManager"));
-            Transform shop = Ui("Shop", true).transform;
+            Transform shop = Ui("Shop").transform;
             storeM.tabBtns = new[] { Add<Text>(Obj("Tab Plants", shop)), Add<Text>(Obj("Tab Decos", shop)), Add<Text>(Obj("Tab Frames", shop)) };
             storeM.tabGroupTrs = new[] { ShopTab(shop, "Plants", 29, true), ShopTab(shop, "Decos", 11, true), ShopTab(shop, "Frames", 3, false) };
             storeM.decoPrices = new[] { 800, 800, 1000, 1200, 1500, 1800, 2000, 2500, 3000, 3500, 5000 };
@@ -458,8 +458,8 @@ namespace GardenPlayer
             storeM.notenoughMoneyAlertBanner = Obj("NotEnoughGold", shop, false);
             storeM.cantMoreFrameBanner = Obj("NoMoreFrames", shop, false);
 
-            CashStoreManager cashM = Add<CashStoreManager>(Obj("CashStoreManager"));
-            Transform cash = Ui("CashShop", true).transform;
+            Transform cash = Ui("CashShop").transform;
+            CashStoreManager cashM = Add<CashStoreManager>(cash.gameObject);
             cashM.tabBtns = new[] { Add<Text>(Obj("Tab Packages", cash)), Add<Text>(Obj("Tab Gold", cash)), Add<Text>(Obj("Tab Ads", cash)) };
             cashM.tabGroupTrs = new[] { ShopTab(cash, "Packages", 5, false), ShopTab(cash, "Gold", 6, false), ShopTab(cash, "Ads", 4, false) };
             for (int i = 0; i < 4; i++)

@@ -230,7 +230,7 @@ public class JobTests : GameTest
         Game g = Game.Playing();
         StoreManager store = Game.Get<StoreManager>();
         g.P.gold = 100000;
-        g.Run("StoreManager.changeColor @StoreManager.tabGroupTrs/0/2/5/0", "StoreManager.purchasePlant 2", "StoreManager.purchasePlant 3");
+        g.Run("Shop.SetActive true", "StoreManager.changeColor @StoreManager.tabGroupTrs/0/2/5/0", "StoreManager.purchasePlant 2", "StoreManager.purchasePlant 3");
         Assert.Equal(1, g.P.savedPlants[5].color_id);
         Assert.Equal(0, g.P.savedPlants[6].color_id);
         Assert.Equal(100000 - 900 - 1200, g.Gold);
@@ -278,7 +278,7 @@ public class JobTests : GameTest
     public void Job12_CashShopIsUnpaidByDefaultAndPaysWhenTheTestSetsIt()
     {
         Game g = Game.Playing();
-        g.Run("CashStoreManager.purchasePackage 0", "wait 1");
+        g.Run("CashShop.SetActive true", "CashStoreManager.purchasePackage 0", "wait 1");
         Assert.False(g.M.buyingProcess);
         Assert.False(g.P.inapp_package_purchased[0]);
         Assert.Empty(g.P.inappList);
@@ -301,7 +301,7 @@ public class JobTests : GameTest
         Game g = Game.Playing();
         CashStoreManager cash = Game.Get<CashStoreManager>();
         int gold = g.Gold;
-        g.Run("CashStoreManager.showAds 0", "wait 1");
+        g.Run("CashShop.SetActive true", "CashStoreManager.showAds 0", "wait 1");
         Assert.True(cash.ads_reward_popup_obj.activeSelf);
         g.Run("CashStoreManager.hideAdsComplete", "CashStoreManager.showAds 1", "wait 1", "CashStoreManager.hideAdsComplete");
         Assert.Equal(gold + 4000, g.Gold);
@@ -313,9 +313,15 @@ public class JobTests : GameTest
         Assert.True(cash.tabGroupTrs[2].GetChild(0).GetChild(3).gameObject.activeSelf);
         Assert.InRange((g.D.serverTime.Now.AddMinutes(7) - g.D.getAdsTimes()[0]).TotalSeconds, 0, 10);
 
+        g = new Game(g.Dir);
+        g.Run("MyLittleTManager.TapToStart", "wait 1", "CashShop.SetActive true", "CashStoreManager.showTab 2", "wait 1");
+        Transform timer = Game.Get<CashStoreManager>().tabGroupTrs[2].GetChild(0).GetChild(3);
+        Assert.True(timer.gameObject.activeSelf);
+        Assert.Contains(" : ", TextOf(timer.GetChild(0)));
+
         g = new Game(beforeStart: () => GoogleMobileAds.Api.RewardBasedVideoAd.StubNoFill = true);
         g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1", "SelectPreset.ConfirmPresetEvent", "wait 2");
-        g.Run("CashStoreManager.showAds 0", "wait 1");
+        g.Run("CashShop.SetActive true", "CashStoreManager.showAds 0", "wait 1");
         Assert.Equal("현재 준비된 광고가 없습니다.", g.Notice);
         Assert.True(Game.Get<CashStoreManager>().ads_reward_popup_obj.activeSelf);
     }

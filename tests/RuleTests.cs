@@ -135,7 +135,7 @@ public class RuleTests : GameTest
     {
         Game g = Game.Playing();
         Transform slot = Game.Get<CashStoreManager>().tabGroupTrs[2].GetChild(1);
-        g.Run("CashStoreManager.showAds 1", "wait 1", "CashStoreManager.hideAdsComplete");
+        g.Run("CashShop.SetActive true", "CashStoreManager.showAds 1", "wait 1", "CashStoreManager.hideAdsComplete");
         Assert.True(slot.GetChild(3).gameObject.activeSelf);
         Assert.False(slot.GetChild(2).gameObject.activeSelf);
         g.D.serverTime.Now = g.D.serverTime.Now.AddMinutes(7);
