@@ -55,6 +55,17 @@ namespace GardenPlayer
             return Add<Text>(Obj(name, on));
         }
 
+        /// <summary>Each object hides itself that many seconds after it is shown.</summary>
+        static void HideAfter(float seconds, params GameObject[] objs)
+        {
+            foreach (GameObject go in objs)
+            {
+                HideTimer h = Add<HideTimer>(go);
+                h.t_time = seconds;
+                Engine.LeaveNull(h, "myImage");
+            }
+        }
+
         static Sprite[] Sprites(int n)
         {
             Sprite[] s = new Sprite[n];
@@ -495,6 +506,12 @@ namespace GardenPlayer
             lang.present_texts[7] = cashM.tabBtns[2];
             lang.bannser_texts = new[] { Label(storeM.purchasedNoticeBanner.transform), Label(storeM.notenoughMoneyAlertBanner.transform), Label(storeM.cantMoreFrameBanner.transform), Label(cashM.cantMoreBuyBanner.transform) };
             Lock(storeM.tabGroupTrs[1].GetChild(10));
+
+            // ---------------------------------------------------------- timers
+            HideAfter(2f, storeM.purchasedNoticeBanner, storeM.notenoughMoneyAlertBanner, storeM.cantMoreFrameBanner, cashM.cantMoreBuyBanner, cashM.purchasedPopupObj,
+                eventM.goodEmotion, eventM.badEmotion, eventM.nothingEmotion, eventM.goldEmotion, fishingM.getGoldObj);
+            foreach (GameObject block in cashM.block_ads_btn_timers)
+                Add<CoolTimeHide>(block).targetCooltime = 2f;
 
         }
 
