@@ -254,7 +254,8 @@ namespace GardenPlayer
             sickle.tag = "Sickle";
             Sickle sk = Add<Sickle>(sickle);
             sk.myAnim = Add<Animator>(sickle);
-            sk.spawnLocalPoint = new Vector3(-5f, -2f, -21f);
+            // At world z -21, where the sickle holds itself while dragged (frames sit at z 50).
+            sk.spawnLocalPoint = new Vector3(-5f, -2f, -71f);
             Add<SpriteRenderer>(sickle);
             Add<SickleTrigger>(sickle);
             m.sickle = sickle;

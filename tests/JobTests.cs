@@ -337,18 +337,23 @@ public class JobTests : GameTest
         g.Run("wait 60");
         Assert.Equal(MyLittleTManager.WILD_CNT_MAX, g.P.savedWeeds.Count);
 
-        Weeds weeds = UnityEngine.Object.FindObjectsOfType<Weeds>().First();
-        SavedWeeds saved = g.P.savedWeeds.First(w => w.weeds_seq == weeds.mySeq);
-        Vector3 at = weeds.transform.position;
-        g.Run("MyLittleTManager.SickleModeActive", "drag -5 -2 " + at.x + " " + at.y, "wait 2");
-        Assert.DoesNotContain(saved, g.P.savedWeeds);
+        // Two strokes a second apart from the sickle's spot: the nearest weed, then the farthest.
+        Weeds[] byDistance = UnityEngine.Object.FindObjectsOfType<Weeds>().OrderBy(w => Vector2.Distance(w.transform.position, new Vector2(-5f, -2f))).ToArray();
+        g.Run("MyLittleTManager.SickleModeActive");
+        foreach (Weeds weeds in new[] { byDistance.First(), byDistance.Last() })
+        {
+            SavedWeeds saved = g.P.savedWeeds.First(w => w.weeds_seq == weeds.mySeq);
+            g.Run("drag -5 -2 " + weeds.transform.position.x + " " + weeds.transform.position.y, "wait 1");
+            Assert.DoesNotContain(saved, g.P.savedWeeds);
+        }
+        g.Run("wait 1");
 
         WeedsSeed seed = Game.Get<WeedsSeed>();
         int before = g.P.myFoodCnt.Sum() + g.P.worm_cnt;
         Engine.Tap(seed.transform.position);
         g.Run("wait 2");
         Assert.True(seed == null);
-        Assert.Equal(MyLittleTManager.WILD_CNT_MAX - 2, g.P.savedWeeds.Count);
+        Assert.Equal(MyLittleTManager.WILD_CNT_MAX - 3, g.P.savedWeeds.Count);
         g.Run("wait 5");
         foreach (MonoBehaviour drop in UnityEngine.Object.FindObjectsOfType<FoodProp>().Cast<MonoBehaviour>().Concat(UnityEngine.Object.FindObjectsOfType<WormProp>()))
             g.Run("tap " + drop.transform.position.x + " " + drop.transform.position.y, "wait 0.5");
