@@ -102,7 +102,8 @@ namespace GardenPlayer
         };
 
         /// <summary>
-        /// Presses a UI button: calls the public method of the scene's component, then runs a frame.
+        /// Presses a UI button: calls the public method of the scene's component, or of a named
+        /// object (an open one first, else a closed one), then runs a frame.
         /// </summary>
         public static void Press(string component, string method, params string[] args)
         {
@@ -110,7 +111,7 @@ namespace GardenPlayer
                 throw new ArgumentException(component + "." + method + " is the store's answer to a purchase, not a button");
             object target = Find(component, false);
             if (target == null)
-                target = GameObject.Find(component);
+                target = GameObject.Find(component) ?? Engine.AllObjects().FirstOrDefault(go => go.name == component);
             if (target == null)
                 throw new ArgumentException("no component or object " + component);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)

@@ -84,12 +84,12 @@ public sealed class Game
             Commands.Run(line);
     }
 
-    /// <summary>Taps a point once no bubble floats over it, as a player waits for it to pass.</summary>
-    public void Tap(Vector3 p)
+    /// <summary>Taps an object once no bubble floats over it, as a player waits for it to pass.</summary>
+    public void Tap(Transform t)
     {
-        for (Collider2D c; (c = Physics2D.OverlapPoint(p)) != null && c.GetComponent<Bubble>() != null; )
+        for (Collider2D c; (c = Physics2D.OverlapPoint(t.position)) != null && c.GetComponent<Bubble>() != null; )
             Run("wait 0.5");
-        Run("tap " + p.x + " " + p.y);
+        Run("tap " + t.position.x + " " + t.position.y);
     }
 
     /// <summary>The gold expected, give or take the few coins of bubbles that pop meanwhile.</summary>

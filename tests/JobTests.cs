@@ -245,7 +245,7 @@ public class JobTests : GameTest
         Game g = Game.Playing();
         StoreManager store = Game.Get<StoreManager>();
         g.P.gold = 100000;
-        g.Run("StoreManager.changeColor @StoreManager.tabGroupTrs/0/2/5/0", "StoreManager.purchasePlant 2", "StoreManager.purchasePlant 3");
+        g.Run("Shop.SetActive true", "StoreManager.changeColor @StoreManager.tabGroupTrs/0/2/5/0", "StoreManager.purchasePlant 2", "StoreManager.purchasePlant 3");
         Assert.Equal(1, g.P.savedPlants[5].color_id);
         Assert.Equal(0, g.P.savedPlants[6].color_id);
         g.GoldIs(100000 - 900 - 1200);
@@ -306,7 +306,7 @@ public class JobTests : GameTest
         foreach (string answer in new[] { "CashStoreManager.purchaseGold_complete", "CashStoreManager.purchasePackageComplete 3",
             "DataManager.AddIapInform t1 gold_55000", "Purchaser.ProcessPurchase null", "Purchaser.ConfirmPendingPurchase gold_55000" })
             Assert.Throws<ArgumentException>(() => g.Run(answer));
-        g.Run("CashStoreManager.purchasePackage 0", "wait 1");
+        g.Run("CashShop.SetActive true", "CashStoreManager.purchasePackage 0", "wait 1");
         Assert.False(g.M.buyingProcess);
         Assert.False(g.P.inapp_package_purchased[0]);
         Assert.Empty(g.P.inappList);
@@ -332,7 +332,7 @@ public class JobTests : GameTest
         Game g = Game.Playing();
         CashStoreManager cash = Game.Get<CashStoreManager>();
         int gold = g.Gold;
-        g.Run("CashStoreManager.showAds 0", "wait 1");
+        g.Run("CashShop.SetActive true", "CashStoreManager.showAds 0", "wait 1");
         Assert.True(cash.ads_reward_popup_obj.activeSelf);
         g.Run("CashStoreManager.hideAdsComplete", "CashStoreManager.showAds 1", "wait 1", "CashStoreManager.hideAdsComplete");
         g.GoldIs(gold + 4000);
@@ -344,9 +344,18 @@ public class JobTests : GameTest
         Assert.True(cash.tabGroupTrs[2].GetChild(0).GetChild(3).gameObject.activeSelf);
         Assert.InRange((g.D.serverTime.Now.AddMinutes(7) - g.D.getAdsTimes()[0]).TotalSeconds, 0, 10);
 
+        g = new Game(g.Dir);
+        g.Run("MyLittleTManager.TapToStart", "wait 1", "CashShop.SetActive true", "CashStoreManager.showTab 2", "wait 1");
+        Transform timer = Game.Get<CashStoreManager>().tabGroupTrs[2].GetChild(0).GetChild(3);
+        Assert.True(timer.gameObject.activeSelf);
+        Assert.Contains(" : ", TextOf(timer.GetChild(0)));
+        g.D.serverTime.Now = g.D.serverTime.Now.AddMinutes(8);
+        g.Run("wait 1");
+        Assert.False(timer.gameObject.activeSelf);
+
         g = new Game(beforeStart: () => GoogleMobileAds.Api.RewardBasedVideoAd.StubNoFill = true);
         g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1", "SelectPreset.ConfirmPresetEvent", "wait 2");
-        g.Run("CashStoreManager.showAds 0", "wait 1");
+        g.Run("CashShop.SetActive true", "CashStoreManager.showAds 0", "wait 1");
         Assert.Equal("현재 준비된 광고가 없습니다.", g.Notice);
         Assert.True(Game.Get<CashStoreManager>().ads_reward_popup_obj.activeSelf);
     }
@@ -362,21 +371,29 @@ public class JobTests : GameTest
         g.Run("wait 60");
         Assert.Equal(MyLittleTManager.WILD_CNT_MAX, g.P.savedWeeds.Count);
 
-        Weeds weeds = UnityEngine.Object.FindObjectsOfType<Weeds>().First();
-        SavedWeeds saved = g.P.savedWeeds.First(w => w.weeds_seq == weeds.mySeq);
-        Vector3 at = weeds.transform.position;
-        g.Run("MyLittleTManager.SickleModeActive", "drag -5 -2 " + at.x + " " + at.y, "wait 2");
-        Assert.DoesNotContain(saved, g.P.savedWeeds);
+        // Two strokes a second apart from the sickle's spot: the nearest weed, then the farthest.
+        Weeds[] byDistance = UnityEngine.Object.FindObjectsOfType<Weeds>().OrderBy(w => Vector2.Distance(w.transform.position, new Vector2(-5f, -2f))).ToArray();
+        g.Run("MyLittleTManager.SickleModeActive");
+        foreach (Weeds weeds in new[] { byDistance.First(), byDistance.Last() })
+        {
+            SavedWeeds saved = g.P.savedWeeds.First(w => w.weeds_seq == weeds.mySeq);
+            g.Run("drag -5 -2 " + weeds.transform.position.x + " " + weeds.transform.position.y, "wait 1");
+            Assert.DoesNotContain(saved, g.P.savedWeeds);
+        }
+        g.Run("wait 1");
 
-        WeedsSeed seed = Game.Get<WeedsSeed>();
+        int seeds = UnityEngine.Object.FindObjectsOfType<WeedsSeed>().Length, held = g.P.savedWeeds.Count;
         int before = g.P.myFoodCnt.Sum() + g.P.worm_cnt;
-        Engine.Tap(seed.transform.position);
+        g.Tap(Game.Get<WeedsSeed>().transform);
         g.Run("wait 2");
-        Assert.True(seed == null);
-        Assert.Equal(MyLittleTManager.WILD_CNT_MAX - 2, g.P.savedWeeds.Count);
+        Assert.Equal(seeds - 1, UnityEngine.Object.FindObjectsOfType<WeedsSeed>().Length);
+        Assert.Equal(held - 1, g.P.savedWeeds.Count);
         g.Run("wait 5");
         foreach (MonoBehaviour drop in UnityEngine.Object.FindObjectsOfType<FoodProp>().Cast<MonoBehaviour>().Concat(UnityEngine.Object.FindObjectsOfType<WormProp>()))
-            g.Run("tap " + drop.transform.position.x + " " + drop.transform.position.y, "wait 0.5");
+        {
+            g.Tap(drop.transform);
+            g.Run("wait 0.5");
+        }
         Assert.Equal(before + 3, g.P.myFoodCnt.Sum() + g.P.worm_cnt);
     }
 
@@ -396,7 +413,7 @@ public class JobTests : GameTest
         Assert.Equal(1, g.P.myAnimals[5].visit_cnt);
 
         g.Run("NewAnimalPanel.SetActive false");
-        g.Tap(rabbit.position);
+        g.Tap(rabbit);
         Assert.Equal(2, g.M.selectedAnimal);
         Assert.True(g.M.animalEventUIObj.activeSelf);
         EventManager ev = g.M._eventM;
@@ -441,7 +458,7 @@ public class JobTests : GameTest
         g.P.myAnimals[1].present = new[] { true, true, false };
         g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
         Assert.True(heart.gameObject.activeSelf);
-        g.Tap(cat.GetChild(0).position);
+        g.Tap(cat.GetChild(0));
         g.Run("wait 2");
         EventManager ev = g.M._eventM;
         Assert.True(ev.eventDialogPanel.activeSelf);
@@ -459,7 +476,7 @@ public class JobTests : GameTest
         for (int a = 1; a <= 11; a++)
             g.P.myAnimals[a].present = new[] { true, true, true };
         g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
-        g.Tap(cat.GetChild(0).position);
+        g.Tap(cat.GetChild(0));
         g.Run("wait 2");
         Assert.True(g.P.endingFlag);
         Assert.Contains(g.P.savedDecos, d => d.deco_id == 6);
@@ -475,7 +492,7 @@ public class JobTests : GameTest
 
         g.P.myAnimals[12].heart_cnt = 4;
         g.Run("MyLittleTManager.EditModeOn", "MyLittleTManager.EditModeOff");
-        g.Tap(g.M.animalGroupTr.GetChild(11).GetChild(0).position);
+        g.Tap(g.M.animalGroupTr.GetChild(11).GetChild(0));
         g.Run("wait 2");
         Assert.True(g.P.myAnimals[12].present[0]);
         Assert.True(ev.eventDialogPanel.activeSelf);

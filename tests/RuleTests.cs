@@ -117,20 +117,6 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void AdSlotsCoolDownForSevenMinutes()
-    {
-        Game g = Game.Playing();
-        Transform slot = Game.Get<CashStoreManager>().tabGroupTrs[2].GetChild(1);
-        g.Run("CashStoreManager.showAds 1", "wait 1", "CashStoreManager.hideAdsComplete");
-        Assert.True(slot.GetChild(3).gameObject.activeSelf);
-        Assert.False(slot.GetChild(2).gameObject.activeSelf);
-        g.D.serverTime.Now = g.D.serverTime.Now.AddMinutes(7);
-        g.Run("wait 1");
-        Assert.True(slot.GetChild(2).gameObject.activeSelf);
-        Assert.False(slot.GetChild(3).gameObject.activeSelf);
-    }
-
-    [Fact]
     public void InventoryPagesHoldSixPlantsThenDecos()
     {
         Game g = Game.Playing();
