@@ -220,7 +220,6 @@ namespace GardenPlayer
             plantM.decoObjPrefabs = new GameObject[11];
             for (int i = 2; i < 11; i++)
                 plantM.decoObjPrefabs[i] = DecoPrefab("Deco " + i);
-            plantM.decoNames = new string[11];
 
             // ---------------------------------------------------------- plant and deco art
             plantM.plantAllSprites = new PlantAllSprite[29];
@@ -349,7 +348,6 @@ namespace GardenPlayer
             m.musicBarObj = Ui("MusicBar", true);
             lang.share_panel_texts = new[] { Label(m.capturePanel.transform, "Title"), Label(Obj("Share", m.capturePanel.transform).transform), Label(Obj("Close", m.capturePanel.transform).transform) };
             lang.achieve_reward_panel_texts = new[] { Add<Text>(Obj("Title", m.achievePanel.transform)) };
-            lang.config_panel_texts = new Text[0];
 
             // ---------------------------------------------------------- music
             MusicManager music = Add<MusicManager>(Obj("MusicManager"));
@@ -359,7 +357,6 @@ namespace GardenPlayer
             music.BGMTitles = new[] { "Morning Dew", "Sunny Path", "Rain on Leaves", "Evening Breeze", "Starry Garden" };
             music.BGMComposers_ko = new string[5];
             music.BGMTitles_ko = new string[5];
-            music.musicPlayBarComposerText = Add<Text>(Obj("Composer", m.musicBarObj.transform));
             music.musicPlayBarTitleText = Add<Text>(Obj("Title", m.musicBarObj.transform));
             music.musicListGroupTr = Obj("MusicList", m.musicBarObj.transform).transform;
             for (int i = 0; i < 5; i++)
@@ -391,7 +388,6 @@ namespace GardenPlayer
             editM.hideEditBtn = Obj("HideEdit", editM.inventoryPanel.transform);
             editM.zoomBtn = Ui("ZoomBtn", true);
             editM.growSprites = Sprites(4);
-            editM.decoSprites = Sprites(11);
 
             // ---------------------------------------------------------- animals' events
             EventManager eventM = Add<EventManager>(Obj("EventManager"));
