@@ -111,7 +111,7 @@ namespace GardenPlayer
                 throw new ArgumentException(component + "." + method + " is the store's answer to a purchase, not a button");
             object target = Find(component, false);
             if (target == null)
-                target = GameObject.Find(component) ?? Engine.AllObjects().FirstOrDefault(go => go.name == component);
+                target = Engine.AllObjects().Where(go => go.name == component).OrderBy(go => !go.activeInHierarchy).FirstOrDefault();
             if (target == null)
                 throw new ArgumentException("no component or object " + component);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)

@@ -113,25 +113,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { Engine.SendMessage(this, methodName); }
-
-        // An active scene object by name or path ("a/b", "/root/b").
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject g in Engine.SceneObjects())
-            {
-                if (!g.activeInHierarchy || g.name != parts[parts.Length - 1]) continue;
-                Transform t = g.tr;
-                bool ok = true;
-                for (int i = parts.Length - 2; i >= 0 && ok; i--)
-                {
-                    t = t.parentTr;
-                    ok = t != null && t.go.name == parts[i];
-                }
-                if (ok && (!name.StartsWith("/") || t.parentTr == null)) return g;
-            }
-            return null;
-        }
     }
 
     public class Component : Object
