@@ -203,20 +203,20 @@ public class MyLittleTManager : MonoBehaviour
         }
         WeedsCycle();
         _musicM.InitMusic(_dM.myPlayerData.musicOn);
-        if (guideMode && _dM.myPlayerData.myAchieves.Count == 0)
-        {
-            _dM.setAllAchieve();
-            _dM.myPlayerData.worm_cnt++;    // the bait of the guide's fishing step
-        }
-        RefreshGoldAndWorm();
         if (guideMode)
         {
+            if (_dM.myPlayerData.myAchieves.Count == 0)
+            {
+                _dM.setAllAchieve();
+                _dM.myPlayerData.worm_cnt++;    // the bait of the guide's fishing step
+            }
             _selectPreset.gameObject.SetActive(true);
         }
         else if (_dM.myPlayerData.last_stamp_date != _dM.serverTime.Now.ToShortDateString())
         {
             attendancePanel.SetActive(true);
         }
+        RefreshGoldAndWorm();
         refreshAchieveUI();
         refreshAnimal();
         InvokeRepeating("GameTick", 60f, 60f);
