@@ -1,12 +1,11 @@
 // Stand-in for the iTween plug-in (static tween helper: Hash, MoveTo, ColorTo, Stop, EaseType).
 // A plain stand-in, nothing outside the process: the tweens of a GameObject run in one hidden iTween component
 // added to it, whose Update moves them each frame by Time.deltaTime (linear), then at the end sends "oncomplete" to
-// "oncompletetarget" (the tweened object itself if none) with SendMessage.
+// "oncompletetarget" with SendMessage.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class iTween : MonoBehaviour
 {
@@ -19,11 +18,10 @@ public class iTween : MonoBehaviour
         public Hashtable args;
         public float delay, time, elapsed;
         public bool started;   // the start values are taken once the delay is over
-        // move
-        public bool isLocal;
+        // move (local position)
         public Vector3 from, to;
-        // colour: one (from, to) pair per coloured component found at the start
-        public readonly List<Component> parts = new List<Component>();
+        // colour: one (from, to) pair per renderer found at the start
+        public readonly List<Renderer> parts = new List<Renderer>();
         public readonly List<Color> fromColors = new List<Color>(), toColors = new List<Color>();
     }
 
@@ -36,10 +34,10 @@ public class iTween : MonoBehaviour
         return table;
     }
 
-    // "position" (Vector3), "speed" or "time", "delay", "islocal", "easetype", "oncomplete", "oncompletetarget".
+    // "position" (Vector3; every caller sets "islocal"), "speed", "oncomplete", "oncompletetarget".
     public static void MoveTo(GameObject target, Hashtable args)
     {
-        Launch(target, new Tween { isColor = false, args = args, isLocal = args.Contains("islocal") && (bool)args["islocal"] });
+        Launch(target, new Tween { args = args });
     }
 
     public static void ColorTo(GameObject target, Color color, float time)
@@ -54,7 +52,7 @@ public class iTween : MonoBehaviour
         for (int i = 0; i < target.transform.childCount; i++)
         {
             var childArgs = (Hashtable)args.Clone();
-            childArgs["ischild"] = true;
+            childArgs.Remove("oncomplete");
             ColorTo(target.transform.GetChild(i).gameObject, childArgs);
         }
         Launch(target, new Tween { isColor = true, args = args });
@@ -82,7 +80,6 @@ public class iTween : MonoBehaviour
     {
         foreach (Tween tween in tweens.ToArray())
         {
-            if (!tweens.Contains(tween)) continue;   // stopped by an earlier callback this frame
             if (tween.delay > 0f)
             {
                 tween.delay -= Time.deltaTime;
@@ -103,17 +100,16 @@ public class iTween : MonoBehaviour
         tween.started = true;
         if (!tween.isColor)
         {
-            tween.from = tween.isLocal ? transform.localPosition : transform.position;
-            tween.to = tween.args.Contains("position") ? (Vector3)tween.args["position"] : tween.from;
-            if (tween.args.Contains("speed"))
-                tween.time = Vector3.Distance(tween.from, tween.to) / Number(tween.args, "speed", 1f);
+            tween.from = transform.localPosition;
+            tween.to = (Vector3)tween.args["position"];
+            tween.time = Vector3.Distance(tween.from, tween.to) / Convert.ToSingle(tween.args["speed"]);
             return;
         }
-        foreach (Component part in ColoredParts())
+        foreach (Renderer part in GetComponents<Renderer>())
         {
             Color from = GetColor(part);
             Color to = tween.args.Contains("color") ? (Color)tween.args["color"] : from;
-            if (tween.args.Contains("a")) to.a = Number(tween.args, "a", to.a);
+            if (tween.args.Contains("a")) to.a = Convert.ToSingle(tween.args["a"]);
             tween.parts.Add(part);
             tween.fromColors.Add(from);
             tween.toColors.Add(to);
@@ -124,9 +120,7 @@ public class iTween : MonoBehaviour
     {
         if (!tween.isColor)
         {
-            Vector3 position = Vector3.Lerp(tween.from, tween.to, p);
-            if (tween.isLocal) transform.localPosition = position;
-            else transform.position = position;
+            transform.localPosition = Vector3.Lerp(tween.from, tween.to, p);
             return;
         }
         for (int i = 0; i < tween.parts.Count; i++)
@@ -135,35 +129,22 @@ public class iTween : MonoBehaviour
 
     void Complete(Tween tween)
     {
-        if (tween.args.Contains("ischild") || !tween.args.Contains("oncomplete")) return;
-        GameObject receiver = tween.args.Contains("oncompletetarget") ? (GameObject)tween.args["oncompletetarget"] : gameObject;
+        if (!tween.args.Contains("oncomplete")) return;
+        GameObject receiver = (GameObject)tween.args["oncompletetarget"];
         if (receiver != null) receiver.SendMessage((string)tween.args["oncomplete"]);
     }
 
-    // The components whose colour iTween changes: a SpriteRenderer, a UI Graphic (Image, Text), else a renderer's material.
-    List<Component> ColoredParts()
-    {
-        var parts = new List<Component>();
-        foreach (Component c in GetComponents<Component>())
-            if (c is SpriteRenderer || c is Graphic) parts.Add(c);
-        if (parts.Count == 0)
-            foreach (Component c in GetComponents<Component>())
-                if (c is Renderer) parts.Add(c);
-        return parts;
-    }
-
-    static Color GetColor(Component part)
+    // The colour iTween changes: a SpriteRenderer's own, else the renderer's material's.
+    static Color GetColor(Renderer part)
     {
         if (part is SpriteRenderer) return ((SpriteRenderer)part).color;
-        if (part is Graphic) return ((Graphic)part).color;
-        return ((Renderer)part).material.color;
+        return part.material.color;
     }
 
-    static void SetColor(Component part, Color color)
+    static void SetColor(Renderer part, Color color)
     {
         if (part is SpriteRenderer) ((SpriteRenderer)part).color = color;
-        else if (part is Graphic) ((Graphic)part).color = color;
-        else ((Renderer)part).material.color = color;
+        else part.material.color = color;
     }
 
     static float Number(Hashtable args, string key, float otherwise)
