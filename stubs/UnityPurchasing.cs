@@ -7,7 +7,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace UnityEngine.Purchasing.Security
 {
@@ -39,7 +38,7 @@ namespace UnityEngine.Purchasing
     public class IDs : IEnumerable<KeyValuePair<string, string>>
     {
         readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-        public void Add(string id, params string[] stores) { foreach (string store in stores) ids[store] = id; }
+        public void Add(string id, string store) { ids[store] = id; }
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return ids.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
@@ -48,27 +47,23 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> Products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule first)
         {
             return new ConfigurationBuilder();
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            Products.RemoveAll(p => p.id == id);
-            Products.Add(new ProductDefinition(id, id));
+            Products.Add(new ProductDefinition(id));
             return this;
         }
     }
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, string storeSpecificId)
-        {
-            this.id = id; this.storeSpecificId = storeSpecificId;
-        }
+        internal ProductDefinition(string id) { this.id = id; }
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
+        public string storeSpecificId { get { return id; } }
     }
 
     public class Product
@@ -105,16 +100,14 @@ namespace UnityEngine.Purchasing
         void ConfirmPendingPurchase(Product product);
     }
 
-    public interface IStoreExtension { }
-
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
+        T GetExtension<T>();
     }
 
     public static class UnityPurchasing
@@ -144,7 +137,6 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            if (product == null) { Debug.Log("Trying to purchase null Product"); return; }
             Engine.Post(() =>
             {
                 if (!UnityPurchasing.StubPays)
@@ -159,14 +151,13 @@ namespace UnityEngine.Purchasing
 
         public void ConfirmPendingPurchase(Product product)
         {
-            if (product == null) { Debug.Log("Unable to confirm purchase with null Product"); return; }
             UnityPurchasing.StubConfirmed.Add(product.definition.id);
         }
     }
 
     internal class StubExtensions : IExtensionProvider, IAppleExtensions
     {
-        public T GetExtension<T>() where T : IStoreExtension { return this is T ? (T)(object)this : default(T); }
+        public T GetExtension<T>() { return this is T ? (T)(object)this : default(T); }
         public void RestoreTransactions(Action<bool> callback) { Engine.Post(() => callback(true)); }
     }
 }
