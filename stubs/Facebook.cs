@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName)
         {
-            Fields.Add(fieldName + "=" + fileName + " (" + (contents == null ? 0 : contents.Length) + " bytes)");
+            Fields.Add(fieldName + "=" + fileName + " (" + contents.Length + " bytes)");
         }
     }
 }
@@ -40,10 +40,8 @@ namespace Facebook.Unity
     public class AccessToken
     {
         internal AccessToken(string tokenString) { TokenString = tokenString; }
-        public static AccessToken CurrentAccessToken { get; private set; }
+        public static AccessToken CurrentAccessToken { get; internal set; }
         public string TokenString { get; private set; }
-
-        internal static void StubSet(AccessToken token) { CurrentAccessToken = token; }
     }
 
     internal class StubResult : ILoginResult, IGraphResult
@@ -73,23 +71,23 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
             Engine.Post(() =>
             {
                 IsInitialized = true;
-                if (onInitComplete != null) onInitComplete();
+                onInitComplete();
             });
         }
 
         public static void ActivateApp() { }
 
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             LogIn(callback);
         }
 
-        public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             LogIn(callback);
         }
@@ -105,13 +103,13 @@ namespace Facebook.Unity
                 StubPosted.Add(method + " " + query + fields);
                 result.RawResult = "{\"id\":\"" + (StubPosted.Count + 100000) + "\"}";
             }
-            Engine.Post(() => { if (callback != null) callback(result); });
+            Engine.Post(() => callback(result));
         }
 
         // Logs out, forgets the posts and the outcome (read from the environment again), back to uninitialized.
         public static void StubReset()
         {
-            AccessToken.StubSet(null);
+            AccessToken.CurrentAccessToken = null;
             IsInitialized = false;
             StubPosted.Clear();
             outcome = null;
@@ -127,10 +125,10 @@ namespace Facebook.Unity
                 else if (answer == "fail") result.Error = "Login failed (stand-in)";
                 else
                 {
-                    AccessToken.StubSet(new AccessToken("local-facebook-token"));
+                    AccessToken.CurrentAccessToken = new AccessToken("local-facebook-token");
                     result.RawResult = "{\"user_id\":\"100000000000001\"}";
                 }
-                if (callback != null) callback(result);
+                callback(result);
             });
         }
     }
