@@ -28,8 +28,6 @@ namespace Firebase
     // Shared by the Firebase stand-in: tasks answered on the loop and the files in Engine.DataPath.
     internal static class StubFirebase
     {
-        internal static readonly object FileLock = new object();
-
         internal static Task<T> OnLoop<T>(Func<T> work)
         {
             var source = new TaskCompletionSource<T>();
@@ -41,26 +39,15 @@ namespace Firebase
             return source.Task;
         }
 
-        internal static string FilePath(string name)
-        {
-            Directory.CreateDirectory(Engine.DataPath);
-            return Path.Combine(Engine.DataPath, name);
-        }
-
         internal static JObject Load(string name)
         {
-            lock (FileLock)
-            {
-                string path = FilePath(name);
-                if (!File.Exists(path)) return new JObject();
-                string text = File.ReadAllText(path);
-                return string.IsNullOrWhiteSpace(text) ? new JObject() : JObject.Parse(text);
-            }
+            string path = Path.Combine(Engine.DataPath, name);
+            return File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
         }
 
         internal static void Save(string name, JObject tree)
         {
-            lock (FileLock) { File.WriteAllText(FilePath(name), tree.ToString(Formatting.Indented)); }
+            File.WriteAllText(Path.Combine(Engine.DataPath, name), tree.ToString(Formatting.Indented));
         }
     }
 }
@@ -80,18 +67,16 @@ namespace Firebase.Auth
 {
     public class Credential
     {
-        internal readonly string Provider;
-        internal readonly string Token;
-        internal Credential(string provider, string token) { Provider = provider; Token = token; }
         // The same credential always names the same account.
-        internal string Key { get { return Provider + ":" + Token; } }
+        internal readonly string Key;
+        internal Credential(string provider, string token) { Key = provider + ":" + token; }
     }
 
     public static class GoogleAuthProvider
     {
         public static Credential GetCredential(string idToken, string accessToken)
         {
-            return new Credential("google.com", idToken ?? accessToken);
+            return new Credential("google.com", idToken);
         }
     }
 
@@ -111,7 +96,6 @@ namespace Firebase.Auth
         {
             return StubFirebase.OnLoop(() =>
             {
-                FirebaseAuth.CheckCredential(credential);
                 JObject file = StubFirebase.Load(FirebaseAuth.FileName);
                 JObject accounts = FirebaseAuth.Accounts(file);
                 string owner = (string)accounts[credential.Key];
@@ -140,7 +124,7 @@ namespace Firebase.Auth
             get
             {
                 JToken user = StubFirebase.Load(FileName)["user"];
-                if (user == null || user.Type != JTokenType.Object) return null;
+                if (user == null) return null;
                 string uid = (string)user["uid"];
                 string name = (string)user["displayName"] ?? "";
                 if (cached == null || cached.UserId != uid) cached = new FirebaseUser(uid, name);
@@ -158,7 +142,6 @@ namespace Firebase.Auth
         {
             return StubFirebase.OnLoop(() =>
             {
-                CheckCredential(credential);
                 string owner = (string)Accounts(StubFirebase.Load(FileName))[credential.Key];
                 return SignIn(owner ?? DerivedId(credential), "Local Player", credential);
             });
@@ -202,21 +185,10 @@ namespace Firebase.Auth
             return accounts;
         }
 
-        internal static void CheckCredential(Credential credential)
-        {
-            if (credential == null || string.IsNullOrEmpty(credential.Token))
-                throw new FirebaseException("The supplied auth credential is malformed or has expired.");
-        }
-
         static string DerivedId(Credential credential)
         {
-            using (var sha = SHA256.Create())
-            {
-                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(credential.Key));
-                var text = new StringBuilder();
-                foreach (byte b in hash) text.Append(b.ToString("x2"));
-                return text.ToString().Substring(0, 28);
-            }
+            byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(credential.Key));
+            return Convert.ToHexString(hash).ToLowerInvariant().Substring(0, 28);
         }
     }
 }
@@ -242,22 +214,15 @@ namespace Firebase.Database
         public DatabaseReference Child(string pathString)
         {
             var parts = new List<string>(path);
-            foreach (string part in (pathString ?? "").Split('/'))
-                if (part.Length > 0) parts.Add(part);
+            if (!string.IsNullOrEmpty(pathString)) parts.Add(pathString);
             return new DatabaseReference(parts.ToArray());
         }
 
         // Writes happen at once (like the SDK's local cache); the task completes on the loop.
         public Task SetRawJsonValueAsync(string jsonValue)
         {
-            Exception error = null;
-            try
-            {
-                JToken value = string.IsNullOrEmpty(jsonValue) ? null : JToken.Parse(jsonValue);
-                Write(value);
-            }
-            catch (Exception e) { error = e; }
-            return StubFirebase.OnLoop<bool>(() => { if (error != null) throw error; return true; });
+            Write(JToken.Parse(jsonValue));
+            return StubFirebase.OnLoop(() => true);
         }
 
         public Task RemoveValueAsync()
@@ -280,36 +245,25 @@ namespace Firebase.Database
 
         void Write(JToken value)
         {
-            lock (StubFirebase.FileLock)
+            JObject root = StubFirebase.Load(FirebaseDatabase.FileName);
+            JObject parent = root;
+            for (int i = 0; i < path.Length - 1; i++)
             {
-                JObject root = StubFirebase.Load(FirebaseDatabase.FileName);
-                bool remove = value == null || value.Type == JTokenType.Null;
-                if (path.Length == 0)
+                var next = parent[path[i]] as JObject;
+                if (next == null)
                 {
-                    root = remove ? new JObject() : value as JObject ?? new JObject();
+                    if (value == null) { parent = null; break; }
+                    next = new JObject();
+                    parent[path[i]] = next;
                 }
-                else
-                {
-                    JObject parent = root;
-                    for (int i = 0; i < path.Length - 1; i++)
-                    {
-                        var next = parent[path[i]] as JObject;
-                        if (next == null)
-                        {
-                            if (remove) { parent = null; break; }
-                            next = new JObject();
-                            parent[path[i]] = next;
-                        }
-                        parent = next;
-                    }
-                    if (parent != null)
-                    {
-                        if (remove) parent.Remove(path[path.Length - 1]);
-                        else parent[path[path.Length - 1]] = value;
-                    }
-                }
-                StubFirebase.Save(FirebaseDatabase.FileName, root);
+                parent = next;
             }
+            if (parent != null)
+            {
+                if (value == null) parent.Remove(path[path.Length - 1]);
+                else parent[path[path.Length - 1]] = value;
+            }
+            StubFirebase.Save(FirebaseDatabase.FileName, root);
         }
     }
 
