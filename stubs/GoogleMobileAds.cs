@@ -43,18 +43,9 @@ namespace GoogleMobileAds.Api
         {
             Engine.Post(() =>
             {
-                if (StubNoFill)
-                {
-                    loaded = false;
-                    var failed = OnAdFailedToLoad;
-                    if (failed != null) failed(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-                else
-                {
-                    loaded = true;
-                    var done = OnAdLoaded;
-                    if (done != null) done(this, EventArgs.Empty);
-                }
+                loaded = !StubNoFill;
+                if (loaded) Raise(OnAdLoaded, EventArgs.Empty);
+                else Raise(OnAdFailedToLoad, new AdFailedToLoadEventArgs { Message = "No fill" });
             });
         }
 
@@ -65,16 +56,13 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            Engine.Post(() =>
-            {
-                var rewarded = OnAdRewarded;
-                if (rewarded != null) rewarded(this, new Reward { Type = "Reward", Amount = 1 });
-            });
-            Engine.Post(() =>
-            {
-                var closed = OnAdClosed;
-                if (closed != null) closed(this, EventArgs.Empty);
-            });
+            Engine.Post(() => Raise(OnAdRewarded, new Reward { Type = "Reward", Amount = 1 }));
+            Engine.Post(() => Raise(OnAdClosed, EventArgs.Empty));
+        }
+
+        void Raise<T>(EventHandler<T> handler, T args)
+        {
+            if (handler != null) handler(this, args);
         }
 
         // Drops the subscribers and the loaded ad; StubNoFill is read from the environment again.
