@@ -587,15 +587,8 @@ namespace UnityEngine
                 c.go = g;
                 g.comps.Add(c);
                 c.OnAdded();
-                var mb = c as MonoBehaviour;
-                if (mb != null) behaviours.Add(mb);
-                if (mb != null && Live(g) && g.activeInHierarchy)
-                {
-                    mb.awoken = true;
-                    Call(mb, "Awake");
-                    if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
-                }
-                else if (Live(g) && g.activeInHierarchy) c.OnBecameActive();
+                if (c is MonoBehaviour mb) behaviours.Add(mb);
+                if (Live(g)) Wake(c);
             });
             return c;
         }
@@ -638,16 +631,20 @@ namespace UnityEngine
         {
             GameObject g = t.go;
             if (!g.selfActive || g.destroyed) return;
-            foreach (Component c in g.comps.ToArray())
-            {
-                if (c.destroyed || !g.activeInHierarchy) continue;
-                c.OnBecameActive();
-                var mb = c as MonoBehaviour;
-                if (mb == null) continue;
-                if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-                if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
-            }
+            foreach (Component c in g.comps.ToArray()) Wake(c);
             foreach (Transform k in t.kids.ToArray()) Activate(k);
+        }
+
+        // On an active object: OnBecameActive, and for a behaviour Awake (once) and OnEnable.
+        static void Wake(Component c)
+        {
+            GameObject g = c.go;
+            if (c.destroyed || !g.activeInHierarchy) return;
+            c.OnBecameActive();
+            var mb = c as MonoBehaviour;
+            if (mb == null) return;
+            if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+            if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
         }
 
         static void Deactivate(Transform t, bool isRoot)
@@ -784,16 +781,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.Where(x => x.serial > first).ToList())
             {
                 if (!Live(g) || !g.activeInHierarchy) continue;
-                foreach (Component c in g.comps.ToArray())
-                {
-                    if (c.destroyed || !g.activeInHierarchy) continue;
-                    var mb = c as MonoBehaviour;
-                    if (mb == null) { c.OnBecameActive(); continue; }
-                    if (mb.awoken) continue;
-                    mb.awoken = true;
-                    Call(mb, "Awake");
-                    if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
-                }
+                foreach (Component c in g.comps.ToArray()) Wake(c);
             }
         }
 
