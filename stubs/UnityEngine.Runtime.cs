@@ -47,7 +47,7 @@ namespace UnityEngine
         public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
         public override int GetHashCode() => id;
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj); }
+        public static void Destroy(GameObject obj) { Engine.Destroy(obj); }
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
 
@@ -338,7 +338,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static string pendingScene;
-        static readonly List<Object> pendingDestroy = new List<Object>();
+        static readonly List<GameObject> pendingDestroy = new List<GameObject>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
@@ -676,41 +676,25 @@ namespace UnityEngine
             Call(mb, on ? "OnEnable" : "OnDisable");
         }
 
-        internal static void Destroy(Object obj)
+        internal static void Destroy(GameObject obj)
         {
             if (!Object.Alive(obj)) return;
             if (depth > 0) pendingDestroy.Add(obj);
             else Game(() => DestroyNow(obj));
         }
 
-        static void DestroyNow(Object obj)
+        static void DestroyNow(GameObject obj)
         {
             if (!Object.Alive(obj)) return;
-            if (obj is GameObject g)
+            if (Live(obj))
             {
-                if (Live(g))
-                {
-                    if (g.activeInHierarchy) Deactivate(g.tr, true);
-                    CallOnDestroy(g.tr);
-                }
-                if (g.destroyed) return;
-                if (g.tr.parentTr != null) g.tr.parentTr.kids.Remove(g.tr);
-                g.tr.parentTr = null;
-                MarkDestroyed(g.tr);
+                if (obj.activeInHierarchy) Deactivate(obj.tr, true);
+                CallOnDestroy(obj.tr);
             }
-            else if (obj is Component c)
-            {
-                if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
-                if (c is MonoBehaviour mb && mb.awoken && Live(c.go))
-                {
-                    StopCoroutines(mb);
-                    SendEnabled(mb, false);
-                    Call(mb, "OnDestroy");
-                }
-                if (c.go != null) c.go.comps.Remove(c);
-                c.destroyed = true;
-            }
-            else obj.destroyed = true;
+            if (obj.destroyed) return;
+            if (obj.tr.parentTr != null) obj.tr.parentTr.kids.Remove(obj.tr);
+            obj.tr.parentTr = null;
+            MarkDestroyed(obj.tr);
         }
 
         static void CallOnDestroy(Transform t)
@@ -731,9 +715,9 @@ namespace UnityEngine
         {
             while (pendingDestroy.Count > 0)
             {
-                Object[] batch = pendingDestroy.ToArray();
+                GameObject[] batch = pendingDestroy.ToArray();
                 pendingDestroy.Clear();
-                foreach (Object o in batch) DestroyNow(o);
+                foreach (GameObject o in batch) DestroyNow(o);
             }
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
