@@ -151,7 +151,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done, atEndOfFrame;
         internal int readyFrame;
         internal double readyTime;
@@ -1014,8 +1014,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb };
-            c.stack.Push(routine);
+            var c = new Coroutine { owner = mb, routine = routine };
             coroutines.Add(c);
             Game(() => Advance(c));
             return c;
@@ -1029,26 +1028,15 @@ namespace UnityEngine
 
         static void Advance(Coroutine c)
         {
-            while (!c.done)
-            {
-                IEnumerator top = c.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { Report(e); c.done = true; return; }
-                if (c.done) return;
-                if (!moved)
-                {
-                    c.stack.Pop();
-                    if (c.stack.Count == 0) { c.done = true; return; }
-                    continue;
-                }
-                object y = top.Current;
-                if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
-                c.atEndOfFrame = y is WaitForEndOfFrame;
-                c.readyFrame = c.atEndOfFrame && inStep && !endOfFramePhase ? frame : frame + 1;
-                c.readyTime = y is WaitForSeconds ? now + ((WaitForSeconds)y).seconds : 0;
-                return;
-            }
+            bool moved;
+            try { moved = c.routine.MoveNext(); }
+            catch (Exception e) { Report(e); c.done = true; return; }
+            if (c.done) return;
+            if (!moved) { c.done = true; return; }
+            object y = c.routine.Current;
+            c.atEndOfFrame = y is WaitForEndOfFrame;
+            c.readyFrame = c.atEndOfFrame && inStep && !endOfFramePhase ? frame : frame + 1;
+            c.readyTime = y is WaitForSeconds ? now + ((WaitForSeconds)y).seconds : 0;
         }
 
         static void RunCoroutines(bool endOfFrame)
