@@ -24,7 +24,6 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        internal Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }

@@ -577,9 +577,6 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject g, Type t)
         {
-            if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
-                throw new ArgumentException("AddComponent: " + t + " is not a concrete component type");
-            if (typeof(Transform).IsAssignableFrom(t)) return g.tr;
             Component c = null;
             Game(() =>
             {
@@ -597,10 +594,6 @@ namespace UnityEngine
 
         static Type Concrete(Type t)
         {
-            if (t == typeof(Collider2D)) return typeof(BoxCollider2D);
-            if (t == typeof(Renderer)) return typeof(SpriteRenderer);
-            if (t == typeof(UI.Graphic)) return typeof(UI.Image);
-            if (t == typeof(Texture)) return typeof(Texture2D);
             if (t.IsAbstract || t.IsInterface || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
             return t;
         }
@@ -888,9 +881,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour && fillQueue != null && !IsEngineType(ct)) fillQueue.Enqueue((MonoBehaviour)c);
                 return c;
             }
-            Type at = Concrete(t);
-            if (at == null) return null;
-            var o = (Object)Activator.CreateInstance(at, true);
+            var o = (Object)Activator.CreateInstance(t, true);
             o.name = name;
             return o;
         }
