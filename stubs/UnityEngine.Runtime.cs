@@ -48,8 +48,8 @@ namespace UnityEngine
         public override int GetHashCode() => id;
 
         public static void Destroy(GameObject obj) { Engine.Destroy(obj); }
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
+        public static GameObject Instantiate(GameObject original) => Engine.Instantiate(original, null);
+        public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Instantiate(original, parent);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)Engine.FindAll(typeof(T), includeInactive).FirstOrDefault();
@@ -886,26 +886,24 @@ namespace UnityEngine
             return o;
         }
 
-        internal static Object Instantiate(Object original, Transform parent)
+        internal static GameObject Instantiate(GameObject original, Transform parent)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original as GameObject ?? ((Component)original).go;
             if (!Object.Alive(parent)) parent = null;
-            Object result = null;
+            GameObject root = null;
             Game(() =>
             {
                 var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
                 var copies = new List<Component>();
-                GameObject root = CloneTree(srcRoot, map, copies);
-                root.name = srcRoot.name + "(Clone)";
-                Transform src = srcRoot.tr, rt = root.tr;
+                root = CloneTree(original, map, copies);
+                root.name = original.name + "(Clone)";
+                Transform src = original.tr, rt = root.tr;
                 if (parent != null) parent.Attach(rt);
                 else { rt.lp = src.position; rt.le = src.eulerAngles; rt.ls = src.lossyScale; }
                 foreach (Component c in copies) Remap(c, map, 0);
                 if (Live(root) && root.activeInHierarchy) Activate(root.tr);
-                result = (Object)map[original];
             });
-            return result;
+            return root;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<Component> copies)
