@@ -120,9 +120,9 @@ namespace UnityEngine
         internal GameObject go;
 
         public GameObject gameObject => go;
-        public Transform transform => go != null ? go.tr : null;
-        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get => go != null ? go.tag : "Untagged"; }
+        public Transform transform => go.tr;
+        public override string name { get => go.name; set => go.name = value; }
+        public string tag { get => go.tag; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
@@ -520,13 +520,7 @@ namespace UnityEngine
         {
             try
             {
-                ParameterInfo[] ps = m.GetParameters();
-                object[] args = null;
-                if (ps.Length == 1)
-                {
-                    Type pt = ps[0].ParameterType;
-                    args = new[] { arg != null || !pt.IsValueType ? arg : Activator.CreateInstance(pt) };
-                }
+                object[] args = m.GetParameters().Length == 1 ? new[] { arg } : null;
                 if (m.Invoke(mb, args) is IEnumerator routine) StartCoroutine(mb, routine);
             }
             catch (Exception e) { Report(e); }
@@ -569,7 +563,6 @@ namespace UnityEngine
             foreach (GameObject g in SceneObjects().ToList())
             {
                 if (!includeInactive && !g.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(g)) { yield return g; continue; }
                 foreach (Component c in g.comps.ToArray())
                     if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
             }
@@ -998,7 +991,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            if (mb.go != null && Live(mb.go) && !mb.go.activeInHierarchy)
+            if (Live(mb.go) && !mb.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
@@ -1034,7 +1027,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 MonoBehaviour mb = c.owner;
-                if (mb.destroyed || (mb.go != null && Live(mb.go) && !mb.go.activeInHierarchy)) { c.done = true; continue; }
+                if (mb.destroyed || (Live(mb.go) && !mb.go.activeInHierarchy)) { c.done = true; continue; }
                 if (c.readyFrame > frame || endOfFrame != c.atEndOfFrame || now < c.readyTime - Eps) continue;
                 Advance(c);
             }
