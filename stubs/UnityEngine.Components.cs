@@ -83,11 +83,6 @@ namespace UnityEngine
             textures = new Dictionary<string, Texture>(source.textures);
             colors = new Dictionary<string, Color>(source.colors);
         }
-        internal override void AfterCopy()
-        {
-            textures = new Dictionary<string, Texture>(textures);
-            colors = new Dictionary<string, Color>(colors);
-        }
 
         public Color color { get => colors.TryGetValue("_Color", out Color c) ? c : Color.white; set => colors["_Color"] = value; }
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
@@ -101,7 +96,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material[] materials
         {
-            get { if (mats == null || mats.Length == 0) mats = new[] { new Material { name = name + " (Instance)" } }; return mats; }
+            get { if (mats == null) mats = new[] { new Material { name = name + " (Instance)" } }; return mats; }
         }
         public Material material { get => materials[0]; }
         public Bounds bounds
@@ -134,7 +129,7 @@ namespace UnityEngine
     {
         readonly string state;
         internal AnimatorStateInfo(string state) { this.state = state; }
-        public bool IsName(string name) => state == name || state.EndsWith("." + name, StringComparison.Ordinal) || name.EndsWith("." + state, StringComparison.Ordinal);
+        public bool IsName(string name) => state == name;
     }
 
     // It stays in its "Default" state: nothing reads its parameters and triggers.
