@@ -321,18 +321,13 @@ namespace UnityEngine
         }
     }
 
-    // Reads <Engine.ResourcesPath>/<path>.json (or .txt, ...).
+    // Reads <Engine.ResourcesPath>/<path>.json.
     public static class Resources
     {
-        static readonly string[] Extensions = { ".json", ".txt", ".bytes", ".xml", ".csv", ".html", "" };
-
         public static Object Load(string path)
         {
-            foreach (string ext in Extensions)
-            {
-                string file = Path.Combine(Engine.ResourcesPath, path + ext);
-                if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-            }
+            string file = Path.Combine(Engine.ResourcesPath, path + ".json");
+            if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
             return null;
         }
     }
