@@ -48,10 +48,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            Engine.LoadScene(sceneName);
-            return new AsyncOperation();
-        }
+        public static void LoadSceneAsync(string sceneName) { Engine.LoadScene(sceneName); }
     }
 }

@@ -345,8 +345,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public class AsyncOperation : YieldInstruction { }
-
     [Serializable]
     public class AnimationCurve { }
 }
