@@ -284,7 +284,6 @@ namespace UnityEngine
         protected override void QueueTask(Task task) { queue.Enqueue(task); }
         protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => Engine.OnLoop && TryExecuteTask(task);
         protected override IEnumerable<Task> GetScheduledTasks() => queue.ToArray();
-        public override int MaximumConcurrencyLevel => 1;
         internal void RunQueued()
         {
             int n = queue.Count;
