@@ -913,8 +913,7 @@ namespace UnityEngine
                 nc.go = g;
                 if (nc is MonoBehaviour mb) { mb.awoken = mb.started = mb.enableSent = false; behaviours.Add(mb); }
                 g.comps.Add(nc);
-                if (nc is Collider2D) colliders.Add((Collider2D)nc);
-                if (nc is Camera) cameras.Add((Camera)nc);
+                nc.OnAdded();
                 map[c] = nc;
                 copies.Add(nc);
             }
