@@ -532,11 +532,7 @@ namespace UnityEngine
             Game(() =>
             {
                 if (g.destroyed) return;
-                bool received = false;
-                if (g.activeInHierarchy)
-                    foreach (MonoBehaviour mb in g.comps.OfType<MonoBehaviour>().ToList())
-                        if (!mb.destroyed && CallMessage(mb, name, null)) received = true;
-                if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+                if (!g.activeInHierarchy || !SendTo(g, name, null)) Debug.LogError("SendMessage " + name + " has no receiver!");
             });
         }
 
@@ -1063,11 +1059,13 @@ namespace UnityEngine
 
         static bool Listens(GameObject g, string name) => g.comps.Any(c => c is MonoBehaviour && FindMessage(c.GetType(), name, true) != null);
 
-        static void SendTo(GameObject g, string name, object arg)
+        static bool SendTo(GameObject g, string name, object arg)
         {
-            if (g.destroyed) return;
+            bool received = false;
+            if (g.destroyed) return received;
             foreach (Component c in g.comps.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) CallMessage(mb, name, arg);
+                if (c is MonoBehaviour mb && !mb.destroyed && CallMessage(mb, name, arg)) received = true;
+            return received;
         }
 
         static List<Collider2D> ActiveColliders() => colliders.Where(c => !c.destroyed && c.on && Live(c.go) && c.go.activeInHierarchy).ToList();
