@@ -1035,12 +1035,12 @@ namespace UnityEngine
             scheduler.RunQueued();
         }
 
-        static bool Runnable(MonoBehaviour mb) => !mb.destroyed && mb.on && mb.awoken && Live(mb.go) && mb.go.activeInHierarchy;
+        static bool Runnable(Behaviour mb) => !mb.destroyed && mb.on && Live(mb.go) && mb.go.activeInHierarchy;
 
         static void RunStarts()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.started && Runnable(mb))
+                if (!mb.started && mb.awoken && Runnable(mb))
                 {
                     mb.started = true;
                     Call(mb, "Start");
@@ -1068,7 +1068,7 @@ namespace UnityEngine
             return received;
         }
 
-        static List<Collider2D> ActiveColliders() => colliders.Where(c => !c.destroyed && c.on && Live(c.go) && c.go.activeInHierarchy).ToList();
+        static List<Collider2D> ActiveColliders() => colliders.Where(Runnable).ToList();
 
         static void RunTriggers()
         {
@@ -1135,7 +1135,7 @@ namespace UnityEngine
 
         static Camera FindMainCamera(bool liveOnly)
         {
-            IEnumerable<Camera> list = liveOnly ? cameras.Where(c => !c.destroyed && c.on && Live(c.go) && c.go.activeInHierarchy) : cameras.Where(c => !c.destroyed && !IsAsset(c.go));
+            IEnumerable<Camera> list = liveOnly ? cameras.Where(Runnable) : cameras.Where(c => !c.destroyed && !IsAsset(c.go));
             return list.FirstOrDefault(c => c.go.tag == "MainCamera") ?? list.FirstOrDefault();
         }
 
