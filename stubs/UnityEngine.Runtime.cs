@@ -47,9 +47,9 @@ namespace UnityEngine
         public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
         public override int GetHashCode() => id;
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj); }
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
+        public static void Destroy(GameObject obj) { Engine.Destroy(obj); }
+        public static GameObject Instantiate(GameObject original) => Engine.Instantiate(original, null);
+        public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Instantiate(original, parent);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)Engine.FindAll(typeof(T), includeInactive).FirstOrDefault();
@@ -120,9 +120,9 @@ namespace UnityEngine
         internal GameObject go;
 
         public GameObject gameObject => go;
-        public Transform transform => go != null ? go.tr : null;
-        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get => go != null ? go.tag : "Untagged"; }
+        public Transform transform => go.tr;
+        public override string name { get => go.name; set => go.name = value; }
+        public string tag { get => go.tag; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
@@ -151,7 +151,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done, atEndOfFrame;
         internal int readyFrame;
         internal double readyTime;
@@ -284,7 +284,6 @@ namespace UnityEngine
         protected override void QueueTask(Task task) { queue.Enqueue(task); }
         protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => Engine.OnLoop && TryExecuteTask(task);
         protected override IEnumerable<Task> GetScheduledTasks() => queue.ToArray();
-        public override int MaximumConcurrencyLevel => 1;
         internal void RunQueued()
         {
             int n = queue.Count;
@@ -338,7 +337,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static string pendingScene;
-        static readonly List<Object> pendingDestroy = new List<Object>();
+        static readonly List<GameObject> pendingDestroy = new List<GameObject>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
@@ -520,13 +519,7 @@ namespace UnityEngine
         {
             try
             {
-                ParameterInfo[] ps = m.GetParameters();
-                object[] args = null;
-                if (ps.Length == 1)
-                {
-                    Type pt = ps[0].ParameterType;
-                    args = new[] { arg != null || !pt.IsValueType ? arg : Activator.CreateInstance(pt) };
-                }
+                object[] args = m.GetParameters().Length == 1 ? new[] { arg } : null;
                 if (m.Invoke(mb, args) is IEnumerator routine) StartCoroutine(mb, routine);
             }
             catch (Exception e) { Report(e); }
@@ -539,11 +532,7 @@ namespace UnityEngine
             Game(() =>
             {
                 if (g.destroyed) return;
-                bool received = false;
-                if (g.activeInHierarchy)
-                    foreach (MonoBehaviour mb in g.comps.OfType<MonoBehaviour>().ToList())
-                        if (!mb.destroyed && CallMessage(mb, name, null)) received = true;
-                if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+                if (!g.activeInHierarchy || !SendTo(g, name, null)) Debug.LogError("SendMessage " + name + " has no receiver!");
             });
         }
 
@@ -569,7 +558,6 @@ namespace UnityEngine
             foreach (GameObject g in SceneObjects().ToList())
             {
                 if (!includeInactive && !g.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(g)) { yield return g; continue; }
                 foreach (Component c in g.comps.ToArray())
                     if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
             }
@@ -577,9 +565,6 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject g, Type t)
         {
-            if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
-                throw new ArgumentException("AddComponent: " + t + " is not a concrete component type");
-            if (typeof(Transform).IsAssignableFrom(t)) return g.tr;
             Component c = null;
             Game(() =>
             {
@@ -587,15 +572,8 @@ namespace UnityEngine
                 c.go = g;
                 g.comps.Add(c);
                 c.OnAdded();
-                var mb = c as MonoBehaviour;
-                if (mb != null) behaviours.Add(mb);
-                if (mb != null && Live(g) && g.activeInHierarchy)
-                {
-                    mb.awoken = true;
-                    Call(mb, "Awake");
-                    if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
-                }
-                else if (Live(g) && g.activeInHierarchy) c.OnBecameActive();
+                if (c is MonoBehaviour mb) behaviours.Add(mb);
+                if (Live(g)) Wake(c);
             });
             return c;
         }
@@ -604,10 +582,6 @@ namespace UnityEngine
 
         static Type Concrete(Type t)
         {
-            if (t == typeof(Collider2D)) return typeof(BoxCollider2D);
-            if (t == typeof(Renderer)) return typeof(SpriteRenderer);
-            if (t == typeof(UI.Graphic)) return typeof(UI.Image);
-            if (t == typeof(Texture)) return typeof(Texture2D);
             if (t.IsAbstract || t.IsInterface || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
             return t;
         }
@@ -638,16 +612,20 @@ namespace UnityEngine
         {
             GameObject g = t.go;
             if (!g.selfActive || g.destroyed) return;
-            foreach (Component c in g.comps.ToArray())
-            {
-                if (c.destroyed || !g.activeInHierarchy) continue;
-                c.OnBecameActive();
-                var mb = c as MonoBehaviour;
-                if (mb == null) continue;
-                if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-                if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
-            }
+            foreach (Component c in g.comps.ToArray()) Wake(c);
             foreach (Transform k in t.kids.ToArray()) Activate(k);
+        }
+
+        // On an active object: OnBecameActive, and for a behaviour Awake (once) and OnEnable.
+        static void Wake(Component c)
+        {
+            GameObject g = c.go;
+            if (c.destroyed || !g.activeInHierarchy) return;
+            c.OnBecameActive();
+            var mb = c as MonoBehaviour;
+            if (mb == null) return;
+            if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+            if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
         }
 
         static void Deactivate(Transform t, bool isRoot)
@@ -679,41 +657,25 @@ namespace UnityEngine
             Call(mb, on ? "OnEnable" : "OnDisable");
         }
 
-        internal static void Destroy(Object obj)
+        internal static void Destroy(GameObject obj)
         {
             if (!Object.Alive(obj)) return;
             if (depth > 0) pendingDestroy.Add(obj);
             else Game(() => DestroyNow(obj));
         }
 
-        static void DestroyNow(Object obj)
+        static void DestroyNow(GameObject obj)
         {
             if (!Object.Alive(obj)) return;
-            if (obj is GameObject g)
+            if (Live(obj))
             {
-                if (Live(g))
-                {
-                    if (g.activeInHierarchy) Deactivate(g.tr, true);
-                    CallOnDestroy(g.tr);
-                }
-                if (g.destroyed) return;
-                if (g.tr.parentTr != null) g.tr.parentTr.kids.Remove(g.tr);
-                g.tr.parentTr = null;
-                MarkDestroyed(g.tr);
+                if (obj.activeInHierarchy) Deactivate(obj.tr, true);
+                CallOnDestroy(obj.tr);
             }
-            else if (obj is Component c)
-            {
-                if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
-                if (c is MonoBehaviour mb && mb.awoken && Live(c.go))
-                {
-                    StopCoroutines(mb);
-                    SendEnabled(mb, false);
-                    Call(mb, "OnDestroy");
-                }
-                if (c.go != null) c.go.comps.Remove(c);
-                c.destroyed = true;
-            }
-            else obj.destroyed = true;
+            if (obj.destroyed) return;
+            if (obj.tr.parentTr != null) obj.tr.parentTr.kids.Remove(obj.tr);
+            obj.tr.parentTr = null;
+            MarkDestroyed(obj.tr);
         }
 
         static void CallOnDestroy(Transform t)
@@ -734,9 +696,9 @@ namespace UnityEngine
         {
             while (pendingDestroy.Count > 0)
             {
-                Object[] batch = pendingDestroy.ToArray();
+                GameObject[] batch = pendingDestroy.ToArray();
                 pendingDestroy.Clear();
-                foreach (Object o in batch) DestroyNow(o);
+                foreach (GameObject o in batch) DestroyNow(o);
             }
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
@@ -784,16 +746,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.Where(x => x.serial > first).ToList())
             {
                 if (!Live(g) || !g.activeInHierarchy) continue;
-                foreach (Component c in g.comps.ToArray())
-                {
-                    if (c.destroyed || !g.activeInHierarchy) continue;
-                    var mb = c as MonoBehaviour;
-                    if (mb == null) { c.OnBecameActive(); continue; }
-                    if (mb.awoken) continue;
-                    mb.awoken = true;
-                    Call(mb, "Awake");
-                    if (mb.on && !mb.destroyed && g.activeInHierarchy) SendEnabled(mb, true);
-                }
+                foreach (Component c in g.comps.ToArray()) Wake(c);
             }
         }
 
@@ -916,33 +869,29 @@ namespace UnityEngine
                 if (c is MonoBehaviour && fillQueue != null && !IsEngineType(ct)) fillQueue.Enqueue((MonoBehaviour)c);
                 return c;
             }
-            Type at = Concrete(t);
-            if (at == null) return null;
-            var o = (Object)Activator.CreateInstance(at, true);
+            var o = (Object)Activator.CreateInstance(t, true);
             o.name = name;
             return o;
         }
 
-        internal static Object Instantiate(Object original, Transform parent)
+        internal static GameObject Instantiate(GameObject original, Transform parent)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original as GameObject ?? ((Component)original).go;
             if (!Object.Alive(parent)) parent = null;
-            Object result = null;
+            GameObject root = null;
             Game(() =>
             {
                 var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
                 var copies = new List<Component>();
-                GameObject root = CloneTree(srcRoot, map, copies);
-                root.name = srcRoot.name + "(Clone)";
-                Transform src = srcRoot.tr, rt = root.tr;
+                root = CloneTree(original, map, copies);
+                root.name = original.name + "(Clone)";
+                Transform src = original.tr, rt = root.tr;
                 if (parent != null) parent.Attach(rt);
                 else { rt.lp = src.position; rt.le = src.eulerAngles; rt.ls = src.lossyScale; }
                 foreach (Component c in copies) Remap(c, map, 0);
                 if (Live(root) && root.activeInHierarchy) Activate(root.tr);
-                result = (Object)map[original];
             });
-            return result;
+            return root;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<Component> copies)
@@ -960,8 +909,7 @@ namespace UnityEngine
                 nc.go = g;
                 if (nc is MonoBehaviour mb) { mb.awoken = mb.started = mb.enableSent = false; behaviours.Add(mb); }
                 g.comps.Add(nc);
-                if (nc is Collider2D) colliders.Add((Collider2D)nc);
-                if (nc is Camera) cameras.Add((Camera)nc);
+                nc.OnAdded();
                 map[c] = nc;
                 copies.Add(nc);
             }
@@ -1037,13 +985,12 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            if (mb.go != null && Live(mb.go) && !mb.go.activeInHierarchy)
+            if (Live(mb.go) && !mb.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb };
-            c.stack.Push(routine);
+            var c = new Coroutine { owner = mb, routine = routine };
             coroutines.Add(c);
             Game(() => Advance(c));
             return c;
@@ -1057,26 +1004,15 @@ namespace UnityEngine
 
         static void Advance(Coroutine c)
         {
-            while (!c.done)
-            {
-                IEnumerator top = c.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { Report(e); c.done = true; return; }
-                if (c.done) return;
-                if (!moved)
-                {
-                    c.stack.Pop();
-                    if (c.stack.Count == 0) { c.done = true; return; }
-                    continue;
-                }
-                object y = top.Current;
-                if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
-                c.atEndOfFrame = y is WaitForEndOfFrame;
-                c.readyFrame = c.atEndOfFrame && inStep && !endOfFramePhase ? frame : frame + 1;
-                c.readyTime = y is WaitForSeconds ? now + ((WaitForSeconds)y).seconds : 0;
-                return;
-            }
+            bool moved;
+            try { moved = c.routine.MoveNext(); }
+            catch (Exception e) { Report(e); c.done = true; return; }
+            if (c.done) return;
+            if (!moved) { c.done = true; return; }
+            object y = c.routine.Current;
+            c.atEndOfFrame = y is WaitForEndOfFrame;
+            c.readyFrame = c.atEndOfFrame && inStep && !endOfFramePhase ? frame : frame + 1;
+            c.readyTime = y is WaitForSeconds ? now + ((WaitForSeconds)y).seconds : 0;
         }
 
         static void RunCoroutines(bool endOfFrame)
@@ -1085,7 +1021,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 MonoBehaviour mb = c.owner;
-                if (mb.destroyed || (mb.go != null && Live(mb.go) && !mb.go.activeInHierarchy)) { c.done = true; continue; }
+                if (mb.destroyed || (Live(mb.go) && !mb.go.activeInHierarchy)) { c.done = true; continue; }
                 if (c.readyFrame > frame || endOfFrame != c.atEndOfFrame || now < c.readyTime - Eps) continue;
                 Advance(c);
             }
@@ -1099,12 +1035,12 @@ namespace UnityEngine
             scheduler.RunQueued();
         }
 
-        static bool Runnable(MonoBehaviour mb) => !mb.destroyed && mb.on && mb.awoken && Live(mb.go) && mb.go.activeInHierarchy;
+        static bool Runnable(Behaviour mb) => !mb.destroyed && mb.on && Live(mb.go) && mb.go.activeInHierarchy;
 
         static void RunStarts()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.started && Runnable(mb))
+                if (!mb.started && mb.awoken && Runnable(mb))
                 {
                     mb.started = true;
                     Call(mb, "Start");
@@ -1123,14 +1059,16 @@ namespace UnityEngine
 
         static bool Listens(GameObject g, string name) => g.comps.Any(c => c is MonoBehaviour && FindMessage(c.GetType(), name, true) != null);
 
-        static void SendTo(GameObject g, string name, object arg)
+        static bool SendTo(GameObject g, string name, object arg)
         {
-            if (g.destroyed) return;
+            bool received = false;
+            if (g.destroyed) return received;
             foreach (Component c in g.comps.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) CallMessage(mb, name, arg);
+                if (c is MonoBehaviour mb && !mb.destroyed && CallMessage(mb, name, arg)) received = true;
+            return received;
         }
 
-        static List<Collider2D> ActiveColliders() => colliders.Where(c => !c.destroyed && c.on && Live(c.go) && c.go.activeInHierarchy).ToList();
+        static List<Collider2D> ActiveColliders() => colliders.Where(Runnable).ToList();
 
         static void RunTriggers()
         {
@@ -1197,7 +1135,7 @@ namespace UnityEngine
 
         static Camera FindMainCamera(bool liveOnly)
         {
-            IEnumerable<Camera> list = liveOnly ? cameras.Where(c => !c.destroyed && c.on && Live(c.go) && c.go.activeInHierarchy) : cameras.Where(c => !c.destroyed && !IsAsset(c.go));
+            IEnumerable<Camera> list = liveOnly ? cameras.Where(Runnable) : cameras.Where(c => !c.destroyed && !IsAsset(c.go));
             return list.FirstOrDefault(c => c.go.tag == "MainCamera") ?? list.FirstOrDefault();
         }
 
