@@ -745,7 +745,7 @@ namespace UnityEngine
 
             foreach (GameObject g in objects.Where(x => x.serial > first).ToList())
             {
-                if (!Live(g) || !g.activeInHierarchy) continue;
+                if (!Live(g)) continue;
                 foreach (Component c in g.comps.ToArray()) Wake(c);
             }
         }
@@ -1061,8 +1061,8 @@ namespace UnityEngine
 
         static bool SendTo(GameObject g, string name, object arg)
         {
+            if (g.destroyed) return false;
             bool received = false;
-            if (g.destroyed) return received;
             foreach (Component c in g.comps.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed && CallMessage(mb, name, arg)) received = true;
             return received;
