@@ -7,6 +7,7 @@ using Facebook.Unity;
 using Google;
 using Firebase;
 using Firebase.Auth;
+using Firebase.Extensions;
 using System;
 using System.Threading.Tasks;
 
@@ -225,9 +226,7 @@ public class Firebase1N1Manager : MonoBehaviour
     void registerFacebookAccountToFirebase(AccessToken accessToken)
     {
         Credential credential = FacebookAuthProvider.GetCredential(accessToken.TokenString);
-        // ContinueWith runs off the main thread, so the callbacks here touch game state from a
-        // worker thread.
-        auth.SignInWithCredentialAsync(credential).ContinueWith(task =>
+        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -258,7 +257,7 @@ public class Firebase1N1Manager : MonoBehaviour
     void linkFacebookAccount(AccessToken accessToken)
     {
         Credential credential = FacebookAuthProvider.GetCredential(accessToken.TokenString);
-        auth.CurrentUser.LinkWithCredentialAsync(credential).ContinueWith(task =>
+        auth.CurrentUser.LinkWithCredentialAsync(credential).ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -296,7 +295,7 @@ public class Firebase1N1Manager : MonoBehaviour
         GoogleSignIn.Configuration.UseGameSignIn = false;
         GoogleSignIn.Configuration.RequestIdToken = true;
 
-        GoogleSignIn.DefaultInstance.SignIn().ContinueWith(OnAuthenticationFinished);
+        GoogleSignIn.DefaultInstance.SignIn().ContinueWithOnMainThread(OnAuthenticationFinished);
     }
 
 
@@ -339,7 +338,7 @@ public class Firebase1N1Manager : MonoBehaviour
         // Google sign-in needs only the id token; the access token is passed as null.
         Credential credential = GoogleAuthProvider.GetCredential(idToken, null);
 
-        auth.SignInWithCredentialAsync(credential).ContinueWith(task => {
+        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 _myLittleM.inLoginingEnd();
@@ -370,7 +369,7 @@ public class Firebase1N1Manager : MonoBehaviour
     {
         // Requires auth to have been set by InitFireBaseAuth. Cancel or failure only logs, and the
         // login screen is not ended.
-        auth.SignInAnonymouslyAsync().ContinueWith(task => {
+        auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 Debug.LogError("SignInAnonymouslyAsync was canceled.");

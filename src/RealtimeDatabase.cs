@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using System;
 using UnityEngine;
 
@@ -44,7 +45,7 @@ public class RealtimeDatabase : MonoBehaviour
     {
         FirebaseDatabase.DefaultInstance
                             .GetReference("users").Child(userId)
-                            .GetValueAsync().ContinueWith(task => {
+                            .GetValueAsync().ContinueWithOnMainThread(task => {
                                 if (task.IsFaulted)
                                 {
                                     // Handle the error...                                    

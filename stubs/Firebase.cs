@@ -1,7 +1,7 @@
 // Stand-in for the Firebase Unity SDK (Firebase App, Firebase.Auth, Firebase.Database and the editor extensions).
 // A plain stand-in with no network: the signed-in user is kept in Engine.DataPath/firebase_auth.json and the
 // database is one JSON tree in Engine.DataPath/firebase_database.json, so a second launch finds both again.
-// Every task completes on the frame loop (inside Engine.Post); continuations made by game code run on the loop.
+// Every task completes on the frame loop (inside Engine.Post); ContinueWithOnMainThread continuations run on the loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +48,17 @@ namespace Firebase
         internal static void Save(string name, JObject tree)
         {
             File.WriteAllText(Path.Combine(Engine.DataPath, name), tree.ToString(Formatting.Indented));
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, Engine.MainThreadScheduler);
         }
     }
 }

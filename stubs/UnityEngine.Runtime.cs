@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -351,6 +350,8 @@ namespace UnityEngine
         sealed class InvokeEntry { public MonoBehaviour mb; public string method; public double due; public float rate; public int seq; public bool cancelled; }
 
         internal static bool OnLoop => onLoop;
+        internal static TaskScheduler MainThreadScheduler => scheduler;
+        static int mainThread = Environment.CurrentManagedThreadId;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -458,9 +459,11 @@ namespace UnityEngine
             pendingScene = CurrentScene = null;
             pressedCollider = null;
             QuitRequested = pressing = building = inStep = endOfFramePhase = false;
+            mainThread = Environment.CurrentManagedThreadId;
         }
 
-        // Runs game code as a task on the loop's scheduler; outside a frame it ends with the end-of-frame work.
+        // Runs game code on the loop; outside a frame it ends with the end-of-frame work. As on Unity's main thread, game
+        // code sees the default task scheduler, so a plain ContinueWith runs on a worker thread.
         static void Game(Action body, bool isStep = false)
         {
             if (depth > 0) { body(); return; }
@@ -469,15 +472,16 @@ namespace UnityEngine
             onLoop = true;
             try
             {
-                var task = new Task(() =>
-                {
-                    body();
-                    if (!isStep) EndOfFrame();
-                });
-                task.RunSynchronously(scheduler);
-                if (task.IsFaulted) ExceptionDispatchInfo.Capture(task.Exception.InnerException ?? task.Exception).Throw();
+                body();
+                if (!isStep) EndOfFrame();
             }
             finally { depth--; onLoop = wasOnLoop; }
+        }
+
+        // The engine's API answers on the main thread only (the thread that started the player or the test).
+        internal static void MainThreadOnly(string api)
+        {
+            if (Environment.CurrentManagedThreadId != mainThread) throw new UnityException(api + " can only be called from the main thread.");
         }
 
         internal static void Report(Exception e)
@@ -595,6 +599,7 @@ namespace UnityEngine
 
         internal static void SetActive(GameObject g, bool value)
         {
+            MainThreadOnly("SetActive");
             if (g.selfActive == value) return;
             bool wasActive = g.activeInHierarchy;
             g.selfActive = value;

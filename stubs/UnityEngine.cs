@@ -230,6 +230,7 @@ namespace UnityEngine
         {
             get
             {
+                Engine.MainThreadOnly("PlayerPrefs");
                 string path = Path.Combine(Engine.DataPath, "playerprefs.json");
                 if (data == null || dataFile != path)
                 {
