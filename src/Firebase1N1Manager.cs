@@ -206,7 +206,7 @@ public class Firebase1N1Manager : MonoBehaviour
             Debug.Log("Facebook access token received");
             // If a Firebase user already exists (for example a guest), Facebook is linked to it so
             // progress is kept; otherwise the user signs in with Facebook.
-            if (user != auth.CurrentUser && auth.CurrentUser != null)
+            if (auth.CurrentUser != null)
             {
                 linkFacebookAccount(accessToken);
             }

@@ -67,6 +67,12 @@ public class JobTests : GameTest
         g.Run("MyLittleTManager.FacebookLogin", "wait 1");
         Assert.Equal(2, g.D.loginState);
         Assert.Equal(2, g.M.currentGameState);
+
+        g = Game.NewPlayer();
+        string guest = g.P.user_id;
+        g.Run("MyLittleTManager.FacebookLogin", "wait 1");
+        Assert.Equal(2, g.D.loginState);
+        Assert.Equal(guest, g.P.user_id);
     }
 
     [Fact]
