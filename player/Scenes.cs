@@ -348,6 +348,10 @@ namespace GardenPlayer
             m.musicBarObj = Ui("MusicBar", true);
             lang.share_panel_texts = new[] { Label(m.capturePanel.transform, "Title"), Label(Obj("Share", m.capturePanel.transform).transform), Label(Obj("Close", m.capturePanel.transform).transform) };
             lang.achieve_reward_panel_texts = new[] { Add<Text>(Obj("Title", m.achievePanel.transform)) };
+            Transform config = Ui("ConfigPanel").transform;
+            lang.config_panel_texts = new Text[8];
+            for (int i = 0; i < 8; i++)
+                lang.config_panel_texts[i] = Label(config, "Text " + i);
 
             // ---------------------------------------------------------- music
             MusicManager music = Add<MusicManager>(Obj("MusicManager"));

@@ -30,6 +30,10 @@ public class LanguageMaster : MonoBehaviour
         {
             login_panel_texts[i].text = langData.login_panel[i];
         }
+        for(int i=0;i<config_panel_texts.Length;i++)
+        {
+            config_panel_texts[i].text = langData.config_panel[i];
+        }
 
         int index = 0;
         for(int i=0;i<_musicM.BGMComposers_ko.Length;i++)

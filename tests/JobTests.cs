@@ -19,6 +19,7 @@ public class JobTests : GameTest
         Assert.Equal("PlayScene", Engine.CurrentScene);
         Assert.NotEmpty(g.D.plantInformData.plants);
         Assert.Equal("Play as Guest", TextOf(g.M.loginPanel.transform.GetChild(1)));
+        Assert.Equal("Settings", Game.Get<LanguageMaster>().config_panel_texts[0].text);
         Assert.False(g.D.serverTime.offlineFlag);
         Assert.InRange((g.D.serverTime.Now - DateTime.Now).TotalMinutes, -1, 1);
         Assert.Contains("Tap to Start", g.Screen);
