@@ -259,7 +259,7 @@ public class EditManager : MonoBehaviour
 
     /// <summary>
     /// Writes the clone, with the object's current position, back into the saved plant list and
-    /// clears the edit state.
+    /// the plant's object, and clears the edit state.
     /// </summary>
     public void editConfirm()
     {
@@ -272,6 +272,7 @@ public class EditManager : MonoBehaviour
         }
 
         _dM.myPlayerData.savedPlants[playerPlantIndex] = currentEditPlant_Clone;
+        currentEditObj.transform.GetChild(0).GetComponent<EditPlant>().myPlant = currentEditPlant_Clone;
         currentEditObj.transform.GetChild(1).GetComponent<EditArea>().hideArea();
 
         currentEditObj = null;
@@ -284,9 +285,14 @@ public class EditManager : MonoBehaviour
     public void editCancel()
     {
         // A plant whose saved record is still in the inventory was only spawned for editing, so
-        // its object is removed; a field plant keeps its object.
+        // its object is removed; a field plant's object goes back to its saved place and facing.
         if (_dM.getPlant(currentEditPlant_Clone.plant_seq).placed_frame == -1) // 인벤에서 가져온놈, 지워줌..
             _plantM.DestroyPlant(currentEditObj);
+        else
+        {
+            _plantM.SetPlantFrame(currentEditPlant, currentEditObj, currentEditPlant.placed_frame, true);
+            _plantM.SetFlip(currentEditPlant, currentEditObj);
+        }
 
         editOff();
         currentEditObj = null;

@@ -232,18 +232,31 @@ public class JobTests : GameTest
         Assert.Equal(-1, g.P.savedPlants.Last().placed_frame);
         Assert.Equal(5, g.M._plantM.loadedPlant.Count);
 
+        SavedPlant field = g.Plant(0);
+        Transform fieldObj = g.M._plantM.loadedPlant.First(e => e.myPlant == field).transform.parent;
+        Vector3 from = fieldObj.position, at = fieldObj.GetChild(0).position;
+        string drag = $"drag {at.x} {at.y} {at.x + 1} {at.y - 1}", back = $"drag {at.x + 1} {at.y - 1} {at.x} {at.y}";
+        g.Run(drag, "EditManager.editFlip", "EditManager.editCancel");
+        Assert.Equal(from, fieldObj.position);
+        Assert.Equal(Vector3.zero, fieldObj.GetChild(0).localEulerAngles);
+        Assert.False(fieldObj.GetChild(1).GetComponent<EditArea>().areaSprite.enabled);
+        g.Run(drag, "EditManager.editConfirm");
+        g.Plant(0).grow_level += 5;
+        g.Run(back, "EditManager.editConfirm");
+        Assert.Equal(field.grow_level + 5, g.Plant(0).grow_level);
+
         for (int i = 0; i < 7; i++)
             g.P.savedPlants.Add(new SavedPlant(100 + i, 0, 0, 0, g.Ago(0)) { placed_frame = 0 });
         Transform deco = g.M._plantM.loadedDeco[0].transform;
         g.Run("MyLittleTManager.EditModeOff", "MyLittleTManager.EditModeOn", "wait 1");
-        Vector3 at = deco.localPosition;
+        Vector3 still = deco.localPosition;
         g.Run("wait 3", "EditManager.selectInventoryItem 0");
-        Assert.Equal(at, deco.localPosition);
+        Assert.Equal(still, deco.localPosition);
         Assert.Equal("화분이 가득 찼습니다.", g.Notice);
         g.Run("MyLittleTManager.EditModeOff", "wait 3");
         Assert.False(g.M.editMode);
         Assert.False(edit.inventoryPanel.activeSelf);
-        Assert.NotEqual(at, deco.localPosition);
+        Assert.NotEqual(still, deco.localPosition);
     }
 
     [Fact]
