@@ -80,6 +80,7 @@ public class MusicManager : MonoBehaviour
         {
             BGMAudio.Play();
         }
+        refreshMusicList();
         refreshMusicBar();
     }
 
@@ -96,6 +97,7 @@ public class MusicManager : MonoBehaviour
         {
             BGMAudio.Play();
         }
+        refreshMusicList();
         refreshMusicBar();
     }
 

@@ -593,6 +593,8 @@ public class JobTests : GameTest
         g.Run("wait " + (music.BGMClips[4].length + 1));
         Assert.Equal(0, music.currentMusic);
         Assert.True(music.BGMAudio.isPlaying);
+        Assert.True(music.musicListGroupTr.GetChild(0).GetChild(1).gameObject.activeSelf);
+        Assert.False(music.musicListGroupTr.GetChild(4).GetChild(1).gameObject.activeSelf);
 
         Game.Get<Admob1N1Manager>().ShowRewardAd(6);
         Assert.False(music.BGMAudio.isPlaying);
