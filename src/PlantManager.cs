@@ -70,7 +70,8 @@ public class PlantManager : MonoBehaviour
     }
     public void AllUpdatePlant()
     {
-        for (int a = 0; a < loadedPlant.Count; a++)
+        // From the end: a plant rebuilt by SetPlantInform leaves the list and comes back last.
+        for (int a = loadedPlant.Count - 1; a >= 0; a--)
         {
             SetPlantInform(loadedPlant[a].myPlant, loadedPlant[a].transform.parent.gameObject);
         }
@@ -464,9 +465,8 @@ public class PlantManager : MonoBehaviour
                     // must not be used again.
                     if (targetPlant.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0].GetTexture("_MainTex") != plantAllSprites[sPlant.plant_id].plantSizes[spriteIndex].plantColors[sPlant.color_id].texture)//아예 종류가 바뀌는 경우 - 생성 단계를 처음으로 돌린다.
                     {
-                        // DestroyPlant removes this entry from loadedPlant. When this runs inside
-                        // the loops of UpdatePlant or AllUpdatePlant, the list changes while it is
-                        // being iterated.
+                        // DestroyPlant removes this entry from loadedPlant and CreatePlant adds the
+                        // new one at its end, which AllUpdatePlant's loop allows for.
                         DestroyPlant(targetPlant);
                         CreatePlant(sPlant, true);
                     }

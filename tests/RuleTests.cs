@@ -184,9 +184,11 @@ public class RuleTests : GameTest
         Assert.False(body.TryGetComponent(out mesh));
         Assert.Same(pm.plantAllSprites[28].plantSizes[0].plantColors[0], body.GetComponent<SpriteRenderer>().sprite);
 
-        g.Plant(0).grow_level = 6;
+        // Plants 0 and 1 reach stage 2 (a new look): the first one's rebuild must not skip the second.
+        for (int i = 0; i < 2; i++)
+            g.Plant(i).grow_level = 2 * new[] { 6, 9, 15 }[g.Plant(i).size_level];
         pm.AllUpdatePlant();
-        Assert.Equal(6, pm.loadedPlant.Single(e => e.myPlant.plant_seq == g.Plant(0).plant_seq).myPlant.grow_level);
-        Assert.Equal(0.7f, pm.loadedPlant.Single(e => e.myPlant == g.Plant(0)).transform.localScale.x, 2);
+        for (int i = 0; i < 2; i++)
+            Assert.Equal(0.8f, pm.loadedPlant.Single(e => e.myPlant == g.Plant(i)).transform.localScale.x, 2);
     }
 }
