@@ -423,21 +423,11 @@ public class MyLittleTManager : MonoBehaviour
             if (p.placed_frame == currentFrame && p.water_status > 0 && _dM.plantInformData.plants[p.plant_id].grow_type == 0)
             {
                 p.water_status = WATER_FULL;
-                RefreshPlantTint(p);
+                _plantM.UpdatePlant(p);
             }
         }
         addAchieve_cnt(AchieveTarget.WaterAll);
         _dM.SaveJson();
-    }
-
-    void RefreshPlantTint(SavedPlant p)
-    {
-        foreach (EditPlant ep in _plantM.loadedPlant)
-        {
-            if (ep.myPlant.plant_seq == p.plant_seq)
-                iTween.ColorTo(ep.gameObject, Color.white, 0.035f);
-        }
-        _plantM.UpdatePlant(p);
     }
 
     //----------------------------------------------------------------- rewarded ads
@@ -492,7 +482,7 @@ public class MyLittleTManager : MonoBehaviour
             if (p.placed_frame != -1 && p.water_status <= 0 && _dM.plantInformData.plants[p.plant_id].grow_type == 0)
             {
                 _dM.revivePlant(p.plant_seq);
-                RefreshPlantTint(p);
+                _plantM.UpdatePlant(p);
             }
         }
         refreshAnimal();

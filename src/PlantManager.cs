@@ -496,8 +496,7 @@ public class PlantManager : MonoBehaviour
             if (sPlant.water_status <= 0)
             {
                 // Tints get darker as water_status falls: 0 or less is gray, up to 40 is dryColor,
-                // and up to 80 is littledryColor. Above 80 no tint is applied, so a colour already
-                // on the plant is not reset.
+                // and up to 80 is littledryColor. Above 80 the tint goes back to white.
                 iTween.ColorTo(targetPlant.transform.GetChild(0).gameObject, Color.gray, 0.035f);
             }
             else if (sPlant.water_status <= 40)
@@ -507,6 +506,10 @@ public class PlantManager : MonoBehaviour
             else if (sPlant.water_status <= 80)
             {
                 iTween.ColorTo(targetPlant.transform.GetChild(0).gameObject, littledryColor, 0.037f);
+            }
+            else
+            {
+                iTween.ColorTo(targetPlant.transform.GetChild(0).gameObject, Color.white, 0.037f);
             }
         }
 
