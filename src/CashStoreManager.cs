@@ -47,7 +47,7 @@ public class CashStoreManager : MonoBehaviour
             refreshCashStore();
         for (int i = 0; i < ads_next_times.Length; i++)
         {
-            if (System.DateTime.Now > ads_next_times[i])//지났으면
+            if (_dM.serverTime.Now > ads_next_times[i])//지났으면
             {
                 tabGroupTrs[2].GetChild(i).GetChild(2).gameObject.SetActive(true);
                 tabGroupTrs[2].GetChild(i).GetChild(3).gameObject.SetActive(false);
@@ -59,7 +59,7 @@ public class CashStoreManager : MonoBehaviour
                 // The difference is negative while the slot is waiting, so Mathf.Abs gives the
                 // time left. For example, 90 seconds left shows "1 : 30", and 65 seconds shows "1
                 // : 5".
-                System.TimeSpan common = System.DateTime.Now - ads_next_times[i];
+                System.TimeSpan common = _dM.serverTime.Now - ads_next_times[i];
                 tabGroupTrs[2].GetChild(i).GetChild(3).GetChild(0).GetComponent<Text>().text = Mathf.Abs(common.Minutes).ToString()+" : "+Mathf.Abs(common.Seconds).ToString();
             }
         }

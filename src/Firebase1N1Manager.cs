@@ -102,13 +102,13 @@ public class Firebase1N1Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call subscribes AuthStateChanged again, so repeated calls log the change more than
-    /// once; the immediate call syncs user.
+    /// Subscribes AuthStateChanged once however often it is called; the immediate call syncs user.
     /// </summary>
     public void InitFireBaseAuth()
     {
         Debug.Log("Setting up Firebase Auth");
         auth = FirebaseAuth.DefaultInstance;
+        auth.StateChanged -= AuthStateChanged;
         auth.StateChanged += AuthStateChanged;
         AuthStateChanged(this, null);
 

@@ -44,6 +44,11 @@ public class StoreManager : MonoBehaviour
         {
             notenoughMoneyAlertBanner.SetActive(false);
         }
+
+        if(cantMoreFrameBanner.activeSelf)
+        {
+            cantMoreFrameBanner.SetActive(false);
+        }
     }
 
     /// <summary>
