@@ -367,16 +367,18 @@ public class Firebase1N1Manager : MonoBehaviour
 
     public void anounymousLogin()
     {
-        // Requires auth to have been set by InitFireBaseAuth. Cancel or failure only logs, and the
-        // login screen is not ended.
+        // Requires auth to have been set by InitFireBaseAuth. Cancel or failure logs and ends the
+        // login screen.
         auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
+                _myLittleM.inLoginingEnd();
                 Debug.LogError("SignInAnonymouslyAsync was canceled.");
                 return;
             }
             if (task.IsFaulted)
             {
+                _myLittleM.inLoginingEnd();
                 Debug.LogError("SignInAnonymouslyAsync encountered an error: " + task.Exception);
                 return;
             }
