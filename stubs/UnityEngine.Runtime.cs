@@ -281,7 +281,8 @@ namespace UnityEngine
     {
         readonly ConcurrentQueue<Task> queue = new ConcurrentQueue<Task>();
         protected override void QueueTask(Task task) { queue.Enqueue(task); }
-        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => Engine.OnLoop && TryExecuteTask(task);
+        // Its tasks run only from the queue, at the start of a frame.
+        protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => false;
         protected override IEnumerable<Task> GetScheduledTasks() => queue.ToArray();
         internal void RunQueued()
         {
@@ -343,13 +344,11 @@ namespace UnityEngine
         static readonly LoopScheduler scheduler = new LoopScheduler();
         static Dictionary<long, KeyValuePair<Collider2D, Collider2D>> touching = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
         static Collider2D pressedCollider;
-        [ThreadStatic] static bool onLoop;
         [ThreadStatic] static int depth;
         const double Eps = 1e-6;
 
         sealed class InvokeEntry { public MonoBehaviour mb; public string method; public double due; public float rate; public int seq; public bool cancelled; }
 
-        internal static bool OnLoop => onLoop;
         internal static TaskScheduler MainThreadScheduler => scheduler;
         static int mainThread = Environment.CurrentManagedThreadId;
 
@@ -467,15 +466,13 @@ namespace UnityEngine
         static void Game(Action body, bool isStep = false)
         {
             if (depth > 0) { body(); return; }
-            bool wasOnLoop = onLoop;
             depth++;
-            onLoop = true;
             try
             {
                 body();
                 if (!isStep) EndOfFrame();
             }
-            finally { depth--; onLoop = wasOnLoop; }
+            finally { depth--; }
         }
 
         // The engine's API answers on the main thread only (the thread that started the player or the test).
