@@ -107,17 +107,17 @@ public class EventManager : MonoBehaviour
             // here.
             if (targetEvent.dialogs[i].showImage > 0)
             {
-                GameObject img_temp = (GameObject)Instantiate(pastEventImgPrefab, pastEventGroupTr);
-                img_temp.GetComponent<RectTransform>().localPosition = new Vector3(0, posz, 0);
-                img_temp.GetComponent<Image>().sprite = eventShowingImgs[targetEvent.dialogs[i].showImage];
+                GameObject pastEventImg = Instantiate(pastEventImgPrefab, pastEventGroupTr);
+                pastEventImg.GetComponent<RectTransform>().localPosition = new Vector3(0, posz, 0);
+                pastEventImg.GetComponent<Image>().sprite = eventShowingImgs[targetEvent.dialogs[i].showImage];
                 posz -= 300.0f;
             }
 
             
 
-            GameObject temp = (GameObject)Instantiate(pastEventTextPrefab, pastEventGroupTr);
-            temp.GetComponent<Text>().text = msg;
-            temp.GetComponent<RectTransform>().localPosition = new Vector3(0, posz, 0);
+            GameObject pastEventText = Instantiate(pastEventTextPrefab, pastEventGroupTr);
+            pastEventText.GetComponent<Text>().text = msg;
+            pastEventText.GetComponent<RectTransform>().localPosition = new Vector3(0, posz, 0);
             posz -= lineCount * 50 + 50;
         }
         pastEventSubject.text = targetEvent.present_name;
@@ -332,9 +332,9 @@ public class EventManager : MonoBehaviour
 
             if (feedResult == 4)
             {
-                // Invoke looks the method up by its name string, so renaming giveGold1000 breaks
+                // Invoke looks the method up by its name string, so renaming giveGold6000 breaks
                 // this silently. The 3.2 s delay lets the heart reaction play first.
-                Invoke("giveGold1000", 3.2f);
+                Invoke("giveGold6000", 3.2f);
             }
 
             _myLittleT.addAchieve_cnt(AchieveTarget.FeedGood);
@@ -350,7 +350,7 @@ public class EventManager : MonoBehaviour
 
             if (feedResult == 3)
             {
-                Invoke("giveGold500", 3.2f);
+                Invoke("giveGold3000", 3.2f);
             }
 
             _myLittleT.addAchieve_cnt(AchieveTarget.FeedGood);
@@ -381,11 +381,7 @@ public class EventManager : MonoBehaviour
         _myLittleT.refreshAnimal();
     }
 
-    /// <summary>
-    /// The amount paid differs from the one in the method name: this gives 3000, and giveGold1000
-    /// gives 6000.
-    /// </summary>
-    private void giveGold500()
+    private void giveGold3000()
     {
         goldEmotion.SetActive(true);
         goldEmotion.transform.position = _myLittleT.animalGroupTr.GetChild(currentAnimalNum - 1).GetChild(0).position;
@@ -395,7 +391,7 @@ public class EventManager : MonoBehaviour
         _myLittleT.AddGold(3000);
     }
 
-    private void giveGold1000()
+    private void giveGold6000()
     {
         goldEmotion.SetActive(true);
         goldEmotion.transform.position = _myLittleT.animalGroupTr.GetChild(currentAnimalNum - 1).GetChild(0).position;
