@@ -249,11 +249,11 @@ public class FishingManager : MonoBehaviour, IPointerDownHandler
         // showResult sets 7.
         fishingState = 8;
 
-        RectTransform rect2 = uiCanvas.GetComponent<RectTransform>();
-        Vector2 temp2 = Camera.main.WorldToViewportPoint(goldSpawnPoint.position);
+        RectTransform canvasRect = uiCanvas.GetComponent<RectTransform>();
+        Vector2 spawnViewportPos = Camera.main.WorldToViewportPoint(goldSpawnPoint.position);
         // Converts the world spawn point to coordinates relative to the canvas centre. Example:
         // viewport x 0.75 on an 800 wide canvas gives 600 - 400 = 200.
-        Vector2 goldStartPos = new Vector2((temp2.x * rect2.sizeDelta.x) - (rect2.sizeDelta.x * 0.5f), (temp2.y * rect2.sizeDelta.y) - (rect2.sizeDelta.y * 0.5f));
+        Vector2 goldStartPos = new Vector2((spawnViewportPos.x * canvasRect.sizeDelta.x) - (canvasRect.sizeDelta.x * 0.5f), (spawnViewportPos.y * canvasRect.sizeDelta.y) - (canvasRect.sizeDelta.y * 0.5f));
 
         goldMotionTr.gameObject.SetActive(true);
         for (int i = 0; i < goldMotionTr.childCount; i++)
