@@ -424,7 +424,7 @@ public class DataManager : MonoBehaviour
         }
         DateTime timeCheckAccount = DateTime.Parse(myPlayerData.first_start_time);
         TimeSpan ts = serverTime.Now - timeCheckAccount;
-        int totalDays = (int)ts.Days;
+        int totalDays = ts.Days;
         return totalDays;
     }
 

@@ -83,7 +83,7 @@ public class EditManager : MonoBehaviour
         {
             // Percent runs over three stages, so it reaches 100 exactly as stage 3 begins and is
             // capped there.
-            retType[1] = Mathf.Min( (int) ( ( (float) grow_level / ((float)realgrow*3f))*100f), 100 );
+            retType[1] = Mathf.Min( (int) ( ( (float) grow_level / (realgrow*3f))*100f), 100 );
         }
                 
         return retType;

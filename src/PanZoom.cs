@@ -77,7 +77,7 @@ public class PanZoom : MonoBehaviour
                 Vector3 direction = touchStart - mainCamera.ScreenToWorldPoint(Input.mousePosition);
                 // cameraWidth is half the view width (size times aspect), which is why it is
                 // doubled in the check below. cameraHeight is the full height.
-                float cameraWidth = mainCamera.orthographicSize * ((float)Screen.width / (float)Screen.height);
+                float cameraWidth = mainCamera.orthographicSize * ((float)Screen.width / Screen.height);
                 float cameraHeight = 2f * mainCamera.orthographicSize;
                 if (cameraBounds.bounds.size.x < cameraWidth * 2 || cameraBounds.bounds.size.y < cameraHeight)
                 {
@@ -98,7 +98,7 @@ public class PanZoom : MonoBehaviour
         zoom(Input.GetAxis("Mouse ScrollWheel"));
 
         //--------드래그로 이동하거나 줌을 했을 때 범위 체킹하여 넘어가지 않도록함. (테두리 표시보고, 위치조정)
-        float cameraWidth2 = mainCamera.orthographicSize * ((float)Screen.width / (float)Screen.height);
+        float cameraWidth2 = mainCamera.orthographicSize * ((float)Screen.width / Screen.height);
         float cameraHeight2 = 2f * mainCamera.orthographicSize;
         float x = transform.position.x;
         float y = transform.position.y;
@@ -125,7 +125,7 @@ public class PanZoom : MonoBehaviour
         {
             // Each zoom-out call pulls the camera's local x 11% toward the centre.
             mainCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x * 0.89f, mainCamera.transform.localPosition.y, mainCamera.transform.localPosition.z);
-            float cameraWidth2 = mainCamera.orthographicSize * ((float)Screen.width / (float)Screen.height);
+            float cameraWidth2 = mainCamera.orthographicSize * ((float)Screen.width / Screen.height);
             float cameraHeight2 = 2f * mainCamera.orthographicSize;
             // Zooming out stops once the view is as wide or as tall as the bounds.
             if (cameraBounds.bounds.size.x < cameraWidth2 * 2 || cameraBounds.bounds.size.y < cameraHeight2)

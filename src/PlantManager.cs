@@ -150,7 +150,7 @@ public class PlantManager : MonoBehaviour
         GameObject PlantObj;
         // These ids and all statues use the sprite-based prefab. SetFlip and SetPlantInform repeat
         // the same id test, so all three places must be changed together.
-        if (((sPlant.plant_id == 18 || sPlant.plant_id == 19) || (sPlant.plant_id == 20 || sPlant.plant_id == 28)) || sPlant.plant_id >= MyLittleTManager.STATUE_START_INDEX)
+        if (sPlant.plant_id == 18 || sPlant.plant_id == 19 || sPlant.plant_id == 20 || sPlant.plant_id == 28 || sPlant.plant_id >= MyLittleTManager.STATUE_START_INDEX)
         {
             PlantObj = Instantiate(plantObjPrefabs[1]);
         }
@@ -253,7 +253,7 @@ public class PlantManager : MonoBehaviour
 
         // Sprite plants flip by flipX. Mesh plants are turned 180 degrees around Y instead,
         // because the mesh has no flip flag.
-        if (((sPlant.plant_id == 18 || sPlant.plant_id == 19) || (sPlant.plant_id == 20 || sPlant.plant_id == 28)) || sPlant.plant_id >= MyLittleTManager.STATUE_START_INDEX)
+        if (sPlant.plant_id == 18 || sPlant.plant_id == 19 || sPlant.plant_id == 20 || sPlant.plant_id == 28 || sPlant.plant_id >= MyLittleTManager.STATUE_START_INDEX)
         {
             targetPlant.transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = sPlant.flip_flag;
         }
@@ -298,7 +298,7 @@ public class PlantManager : MonoBehaviour
     public void SetPlantFrame(SavedPlant sPlant, GameObject targetPlant, int targetFrameNum, bool allFlag)
     {
         // The saved record is changed here, so a new placement also updates the stored frame.
-        sPlant.placed_frame = (int)targetFrameNum;
+        sPlant.placed_frame = targetFrameNum;
 
         targetPlant.transform.parent = _mylittleManager.framePlaces[targetFrameNum].transform.GetChild(1);
 
@@ -368,7 +368,7 @@ public class PlantManager : MonoBehaviour
             {
                 // Progress within the current stage as a whole percent, e.g. grow_level 13 with
                 // unit 6 gives 13 % 6 = 1, so 1/6*100 = 16.
-                grow_rate = (int)((float)(sPlant.grow_level % (grow_level_unit)) / (float)grow_level_unit * 100f);
+                grow_rate = (int)((float)(sPlant.grow_level % grow_level_unit) / grow_level_unit * 100f);
 
                 //꽃 봉오리
                 if (grow_level == 0)
