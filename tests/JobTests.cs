@@ -6,13 +6,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job of shared/jobs.md, driven by the player's commands.</summary>
+/// <summary>One test for each job of the game, driven by the player's commands.</summary>
 public class JobTests : GameTest
 {
     static string TextOf(Transform t) { return t.GetComponent<Text>().text; }
 
     [Fact]
-    public void Job01_LaunchLoadsPlaySceneTablesAndTime()
+    public void LaunchLoadsPlaySceneTablesAndTime()
     {
         Game g = new Game(scene: "PrepareScene");
         Engine.Wait(0.5f);
@@ -26,7 +26,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_GuestIsSavedToTheCloudAndLoadedOnTheNextLaunch()
+    public void GuestIsSavedToTheCloudAndLoadedOnTheNextLaunch()
     {
         Game g = Game.Playing();
         string uid = g.P.user_id;
@@ -44,7 +44,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_GoogleAndFacebookSignInOrReturnToTheLoginPanel()
+    public void GoogleAndFacebookSignInOrReturnToTheLoginPanel()
     {
         Game g = new Game();
         g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GoogleLogin", "wait 1");
@@ -77,7 +77,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_LocalFileModeWritesAndReadsPlayerdataJson()
+    public void LocalFileModeWritesAndReadsPlayerdataJson()
     {
         string platform = Environment.GetEnvironmentVariable("GARDEN_PLATFORM");
         Environment.SetEnvironmentVariable("GARDEN_PLATFORM", "OSXPlayer");
@@ -98,7 +98,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_PresetPanelPlacesThePresetAndStartsTheGuide()
+    public void PresetPanelPlacesThePresetAndStartsTheGuide()
     {
         Game g = new Game();
         g.Run("MyLittleTManager.TapToStart", "MyLittleTManager.GuestLogin", "wait 1");
@@ -118,7 +118,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_GuideRunsToTheEndAndIsSaved()
+    public void GuideRunsToTheEndAndIsSaved()
     {
         Game g = Game.NewPlayer();
         GuideManager guide = g.M._guideM;
@@ -157,7 +157,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_PlantsGrowAndDryTintsFollowWaterAndTheRainbowRevives()
+    public void PlantsGrowAndDryTintsFollowWaterAndTheRainbowRevives()
     {
         Game g = Game.Playing();
         SavedPlant p = g.Plant(0);
@@ -182,7 +182,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_BubblesPayWhenTappedOrPoppedAndOffFramePlantsPayDirectly()
+    public void BubblesPayWhenTappedOrPoppedAndOffFramePlantsPayDirectly()
     {
         Game g = Game.Playing();
         Bubble b = null;
@@ -206,7 +206,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_EditTheGardenPlaceDragFlipPutBackAndAFullFrame()
+    public void EditTheGardenPlaceDragFlipPutBackAndAFullFrame()
     {
         Game g = Game.Playing();
         g.Run("StoreManager.purchasePlant 0", "StoreManager.purchaseDeco 2", "MyLittleTManager.EditModeOn");
@@ -260,7 +260,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_GoldShopBuysPlantsDecosAndFramesWithColoursAndLocks()
+    public void GoldShopBuysPlantsDecosAndFramesWithColoursAndLocks()
     {
         Game g = Game.Playing();
         StoreManager store = Game.Get<StoreManager>();
@@ -291,7 +291,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_FramesLoadAndVisitTheAdFrameAndTheCamera()
+    public void FramesLoadAndVisitTheAdFrameAndTheCamera()
     {
         Game g = Game.Playing();
         g.P.gold = 100000;
@@ -319,7 +319,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_CashShopIsUnpaidByDefaultAndPaysWhenTheTestSetsIt()
+    public void CashShopIsUnpaidByDefaultAndPaysWhenTheTestSetsIt()
     {
         Game g = Game.Playing();
         int gold = g.Gold;
@@ -347,7 +347,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_CashShopAdsPayAndCoolDownAndNoFillIsHandled()
+    public void CashShopAdsPayAndCoolDownAndNoFillIsHandled()
     {
         Game g = Game.Playing();
         CashStoreManager cash = Game.Get<CashStoreManager>();
@@ -381,7 +381,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_WeedsGrowUpToTheCapAreCutAndSeedsDropFoodAndWorms()
+    public void WeedsGrowUpToTheCapAreCutAndSeedsDropFoodAndWorms()
     {
         Game g = Game.Playing();
         g.P.last_cycle_time = g.Ago(20);
@@ -418,7 +418,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_AnimalsVisitTalkAndEat()
+    public void AnimalsVisitTalkAndEat()
     {
         Game g = Game.Playing();
         Transform rabbit = g.M.animalGroupTr.GetChild(1);
@@ -469,7 +469,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_HeartsOpenPresentsTheStatueTheEndingAndPastEvents()
+    public void HeartsOpenPresentsTheStatueTheEndingAndPastEvents()
     {
         Game g = Game.Playing();
         Transform cat = g.M.animalGroupTr.GetChild(0);
@@ -519,7 +519,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_FishingNoBaitWinTimeOutFailAndWormsByAd()
+    public void FishingNoBaitWinTimeOutFailAndWormsByAd()
     {
         Game g = Game.Playing();
         FishingManager f = g.M._fishingM;
@@ -555,7 +555,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_AchievementsCountLightTheButtonPayAndQueueTheNext()
+    public void AchievementsCountLightTheButtonPayAndQueueTheNext()
     {
         Game g = Game.Playing();
         g.P.myAchieves[0].current_amount = 1;
@@ -578,7 +578,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_MusicPlaysPausesSkipsListsMovesOnAndPausesForAds()
+    public void MusicPlaysPausesSkipsListsMovesOnAndPausesForAds()
     {
         Game g = Game.Playing();
         MusicManager music = Game.Get<MusicManager>();
@@ -606,7 +606,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_AttendanceOnceADayAndTwiceWithTheAd()
+    public void AttendanceOnceADayAndTwiceWithTheAd()
     {
         Game g = Game.Playing();
         int gold = g.Gold;
@@ -623,7 +623,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job21_ScreenshotIsSharedThroughFacebook()
+    public void ScreenshotIsSharedThroughFacebook()
     {
         Game g = Game.Playing();
         g.Run("MyLittleTManager.showCapturePanel");
@@ -638,7 +638,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job22_OfflineLoadingReturnsToTapToStartAndPauseSavesResumeResyncs()
+    public void OfflineLoadingReturnsToTapToStartAndPauseSavesResumeResyncs()
     {
         Game g = Game.Playing();
         g.Run("CashStoreManager.showAds 0", "wait 1");
@@ -658,7 +658,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job23_ResetDataWipesTheSaveAndQuitsAndRestoreAnswers()
+    public void ResetDataWipesTheSaveAndQuitsAndRestoreAnswers()
     {
         Game g = Game.Playing();
         StringWriter log = new StringWriter();

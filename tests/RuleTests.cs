@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, and the mended slips (each test fails without its mend).</summary>
+/// <summary>The rules the jobs rest on.</summary>
 public class RuleTests : GameTest
 {
     [Fact]
