@@ -164,8 +164,7 @@ public class DataManager : MonoBehaviour
             return;
         }
 
-        PlayerData newSetData = JsonUtility.FromJson<PlayerData>(user_json_data);
-        myPlayerData = newSetData;
+        myPlayerData = JsonUtility.FromJson<PlayerData>(user_json_data);
         if (myPlayerData.user_id == "")
         {
             myPlayerData.user_id = _firebaseM.user.UserId;
@@ -186,74 +185,61 @@ public class DataManager : MonoBehaviour
         plantInformData = new PlantInformData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            plantInformData = JsonUtility.FromJson<PlantInformData>(joadedData);
+            plantInformData = JsonUtility.FromJson<PlantInformData>(loadJson.ToString());
         }
         else
             Debug.Log("No plant_inform Data!!!");
 
-        loadJson = null;
         loadJson = Resources.Load(locationPath + "event") as TextAsset;
         eventInformData = new EventInformData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            eventInformData = JsonUtility.FromJson<EventInformData>(joadedData);
+            eventInformData = JsonUtility.FromJson<EventInformData>(loadJson.ToString());
         }
         else
             Debug.Log("No event_inform Data!!!");
 
-        loadJson = null;
         loadJson = Resources.Load(locationPath + "food_inform") as TextAsset;
         foodInformData = new FoodInformData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            foodInformData = JsonUtility.FromJson<FoodInformData>(joadedData);
+            foodInformData = JsonUtility.FromJson<FoodInformData>(loadJson.ToString());
         }
         else
             Debug.Log("No FoodInformData!!!");
 
-        loadJson = null;
         loadJson = Resources.Load(locationPath + "talk_inform") as TextAsset;
         talkInformData = new TalkInformData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            talkInformData = JsonUtility.FromJson<TalkInformData>(joadedData);
+            talkInformData = JsonUtility.FromJson<TalkInformData>(loadJson.ToString());
         }
         else
             Debug.Log("No TalkInformData!!!");
 
-        loadJson = null;
         loadJson = Resources.Load(locationPath + "animal_inform") as TextAsset;
         animalInformData = new AnimalInformData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            animalInformData = JsonUtility.FromJson<AnimalInformData>(joadedData);
+            animalInformData = JsonUtility.FromJson<AnimalInformData>(loadJson.ToString());
         }
         else
             Debug.Log("No AnimalInformData!!!");
 
-        loadJson = null;
         loadJson = Resources.Load(locationPath + "achieve_inform") as TextAsset;
         achieveInformData = new AchieveInformData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            achieveInformData = JsonUtility.FromJson<AchieveInformData>(joadedData);
+            achieveInformData = JsonUtility.FromJson<AchieveInformData>(loadJson.ToString());
         }
         else
             Debug.Log("No AchieveInformData!!!");
 
-        loadJson = null;
         loadJson = Resources.Load(locationPath + "ui_language") as TextAsset;
         uILanguageData = new UILanguageData();
         if (loadJson != null)
         {
-            string joadedData = loadJson.ToString();
-            uILanguageData = JsonUtility.FromJson<UILanguageData>(joadedData);
+            uILanguageData = JsonUtility.FromJson<UILanguageData>(loadJson.ToString());
         }
         else
             Debug.Log("No UILanguageData!!!");
