@@ -1,6 +1,6 @@
 // The scene set-up that the Unity editor would hold: the objects of PrepareScene and PlayScene with
 // their components, the prefabs, the lengths of the inspector arrays and the inspector values the
-// jobs need. Art and audio are blank placeholders; no scene file is written.
+// game needs. Art and audio are blank placeholders; no scene file is written.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
